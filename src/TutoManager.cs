@@ -1,0 +1,152 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton that decides whether a tutorial unlocks and records it through PlayerDataManager.
+/// </summary>
+public class TutoManager : MonoBehaviour {
+    static TutoManager instance;
+    DataManager dataManager;
+    PlayerDataManager playerDataManager;
+
+    TutorialData[] tutos;
+
+    void Awake()
+    {
+        // Like PlayerDataManager, this keeps itself only when no DataManager exists yet.
+        if (DataManager.GetInstance() != null)
+            Destroy(gameObject);
+        else
+        {
+            instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+    }
+
+    void Start ()
+    {
+        dataManager = DataManager.GetInstance();
+        playerDataManager = PlayerDataManager.GetInstance();
+        tutos = dataManager.tutos;
+    }
+
+    public static TutoManager GetInstance()
+    {
+        return instance;
+    }
+
+
+
+    /// <summary>
+    /// Returns true and saves the tutorial as known when its condition holds. It does not check
+    /// whether the tutorial is already known, which the UnlockNewTuto overloads do.
+    /// </summary>
+    public bool DoUnlockNewTuto(TutorialData data, string arg)
+    {
+        bool merde = false;
+        switch (data.conditionType)
+        {
+            case UnlockConditionType.MAP_LOADING:
+                if(string.IsNullOrEmpty(data.unlockArg))
+                {
+                    merde = true;
+                }
+                else if(data.unlockArg.Equals("CHECK_END_OF_GAME"))
+                {
+                    // "CHECK_END_OF_GAME" unlocks once achievement 37 has exactly 4 as its amount.
+                    merde = playerDataManager.GetPlayerAchievementAmount(37) == 4;
+                }
+
+                break;
+            case UnlockConditionType.SELECT_WORLD:
+                merde = arg.Equals(data.unlockArg);
+                break;
+            case UnlockConditionType.COMPLETE_SCREEN:
+                if(string.IsNullOrEmpty(data.unlockArg))
+                {
+                    merde = false;
+                }
+                else if (data.unlockArg.Contains("-"))
+                {
+                    int currenLevelId = dataManager.GetCurrentLevelId();
+                    int currentWorld = dataManager.GetCurrentWorldId();
+                    // Level-specific arguments use "world-level", for example "2-5", the same
+                    // format as save tags.
+                    if(currentWorld + "-" + currenLevelId == data.unlockArg)
+                        merde = true;
+                }
+                else
+                {
+                    PlayerMapLevelStatus cliStatus = playerDataManager.GetPlayerLevelStatus();
+                    if(cliStatus.badges[0] && cliStatus.badges[1] && cliStatus.badges[2] && cliStatus.badges[3])
+                        merde = true;
+                }
+                break;
+            case UnlockConditionType.PRE_LEVEL:
+                if (string.IsNullOrEmpty(data.unlockArg))
+                {
+                    merde = false;
+                }
+                else if (data.unlockArg.Equals("EPHI"))
+                {
+                    int currenLevelId = dataManager.GetCurrentLevelId();
+                    int currentWorld = dataManager.GetCurrentWorldId();
+                    merde = playerDataManager.GetPlayerLevelStatus(currentWorld, currenLevelId).completedOnce;
+                }
+                else
+                {
+                    int currenLevelId = dataManager.GetCurrentLevelId();
+                    int currentWorld = dataManager.GetCurrentWorldId();
+                    if (currentWorld + "-" + currenLevelId == data.unlockArg)
+                        merde = true;
+                }
+                break;
+            case UnlockConditionType.TRIGGER:
+                merde = true;
+                // TRIGGER tutorials always unlock, and ids 4 and 5 also enable hit and dash on the
+                // live player at once.
+                if (data.id == 4)
+                {
+                    PlayerController cliCtrl = PlayerController.GetInstance();
+                    cliCtrl.marcus.isHitUnlocked = true;
+
+                }
+                else if (data.id == 5)
+                {
+                    PlayerController cliCtrl = PlayerController.GetInstance();
+                    cliCtrl.marcus.isDashUnlocked = true;
+                }
+
+                break;
+            case UnlockConditionType.NONE:
+            default:
+                break;
+
+        }
+        if (merde)
+        {
+            playerDataManager.SetNewTutoKnown(data.id);
+        }
+        return merde;
+    }
+
+    public bool UnlockNewTuto(int id, string arg)
+    {
+        if (playerDataManager.IsTutoKnown(id))
+            return false;
+
+        TutorialData data = dataManager.GetTutorialData(id);
+        return DoUnlockNewTuto(data, arg);
+    }
+
+    public bool UnlockNewTuto(TutorialData data, string arg)
+    {
+        if (playerDataManager.IsTutoKnown(data.id))
+            return false;
+
+        return DoUnlockNewTuto(data, arg);
+    }
+
+
+
+
+}

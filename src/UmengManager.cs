@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class UmengManager : MonoBehaviour
+{
+    #region properties
+    /// <summary>
+    /// Starts true because Awake has already resumed the session, so the first pause event pauses
+    /// it.
+    /// </summary>
+    private bool isPause = true;
+    #endregion
+
+    void Awake()
+    {
+        // Persists across scene loads, so the session is opened only once per launch.
+        DontDestroyOnLoad(transform.gameObject);
+        Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
+    }
+
+    void OnApplicationPause()
+    {
+        if(isPause)
+        {
+            Umeng.Analytics.onPause();
+        }
+        else
+        {
+            Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
+        }
+        // Each pause event flips the state, which assumes pause and resume events strictly
+        // alternate.
+        isPause = !isPause;
+    }
+
+    void OnApplicationQuit()
+    {
+        Umeng.Analytics.onKillProcess();
+    }
+}
