@@ -87,7 +87,7 @@ public class AchievementMenuManager : MonoBehaviour {
 			newAchievement.transform.parent = mGrid.transform;
 			newAchievement.GetComponent<UIDragScrollView>().scrollView = mView;
 			newAchievement.transform.localScale = new Vector3(1,1,1);
-			PlayerAchievementStatus tempStatus = playerDataManager.GetPlayerAchievementAmount(achievementsData[i].id);
+			int tempStatus = playerDataManager.GetPlayerAchievementAmount(achievementsData[i].id);
 			newAchievement.SendMessage("PlayerInit", tempStatus);
 			achievementsGO.Add(newAchievement);
 		}

@@ -27,7 +27,7 @@ public class AutomaticScreenshot: MonoBehaviour {
     	GameObject.Find("[FX]-WarpZone").SetActive(false);
     	GameObject.Find("CHECKPOINT-MANAGER").SetActive(false);
 
-    	StartCoroutine(TakeScreens());
+    	TakeScreenshots();
     	
     }
 

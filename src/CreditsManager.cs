@@ -15,6 +15,7 @@ public class CreditsManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		loadingScreen = FindObjectOfType(typeof(LoadingManager)) as LoadingManager;
+		StartCoroutine(startCredits());
 	}
 	
 	public void GoBack() {

@@ -44,7 +44,7 @@ public class DartLauncher : MonoBehaviour
 
 	private IEnumerator StartSequence()
 	{
-		if(data.loopType == LoopType.SINGLE_LAUNCH)
+		if(data.loopType == TrapProjectileLoopType.ONCE)
 		{
 			yield return new WaitForSeconds(data.delayBeforeLaunch);
 			StartCoroutine(InstantiateProjectile());

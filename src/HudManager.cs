@@ -399,12 +399,12 @@ public class HudManager : MonoBehaviour {
 
     /// <summary>
     /// Subtracting the bonus moves the start earlier, so the chrono already counts bonus seconds;
-    /// the level key is the first eight characters of the scene name, which must be at least eight
-    /// long.
+    /// the level key is the first nine characters of the scene name ("Level-1-2"), which must be at
+    /// least nine long.
     /// </summary>
     private void Begin() {
         startTime = Time.time - currentTimeBonus;
-        Umeng.GA.StartLevel(Application.loadedLevelName.Substring(0,8));
+        Umeng.GA.StartLevel(Application.loadedLevelName.Substring(0,9));
     }
     
     /// <summary>
@@ -424,7 +424,7 @@ public class HudManager : MonoBehaviour {
         startTime = -1;
         chrono.text = "";
 		
-        Umeng.GA.FailLevel(Application.loadedLevelName.Substring(0,8));
+        Umeng.GA.FailLevel(Application.loadedLevelName.Substring(0,9));
     }
 
     private IEnumerator PlayDeath() {
@@ -509,7 +509,7 @@ public class HudManager : MonoBehaviour {
      */
     public float OnLevelComplete() {
         float val = finalTime;
-        Umeng.GA.FinishLevel(Application.loadedLevelName.Substring(0,8));
+        Umeng.GA.FinishLevel(Application.loadedLevelName.Substring(0,9));
         
         return val;
     }
@@ -597,19 +597,19 @@ public class HudManager : MonoBehaviour {
         }
         if(Input.GetKeyUp(KeyCode.DownArrow) || Input.GetKeyUp(JoyStickConfig.x))
         {
-            HitButtonPressed();
+            HitButtonReleased();
         }
         if(Input.GetKeyDown(KeyCode.UpArrow)
         || Input.GetKeyDown(KeyCode.JoystickButton0)
         || Input.GetKeyDown(JoyStickConfig.enter1))
         {
-            HitButtonReleased();
+            JumpButtonPressed();
         }
         if(Input.GetKeyUp(KeyCode.UpArrow)
         || Input.GetKeyUp(KeyCode.JoystickButton0)
         || Input.GetKeyUp(JoyStickConfig.enter1))
         {
-            HitButtonReleased();
+            JumpButtonReleased();
         }
         
         //Pause

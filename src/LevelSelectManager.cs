@@ -183,7 +183,7 @@ public class LevelSelectManager : MonoBehaviour {
 		if(status == MapNodeStatusType.AVAILABLE || status == MapNodeStatusType.COMPLETE ) {
 			// A normal level past the first also needs the previous level completed once, unless
 			// the GiftPurchased pref is nonzero. Bonus and boss levels skip this check.
-			if(currentLevelData.id > 0 && currentLevelData.levelType ==  LevelType.NORMAL && PlayerPrefs.GetInt("GiftPurchased", 0) == 0) {
+			if(currentLevelData.id > 0 && currentLevelData.levelType ==  LevelType.LEVEL && PlayerPrefs.GetInt("GiftPurchased", 0) == 0) {
 				PlayerMapLevelStatus previousLevelStatus = playerDataManager.GetPlayerLevelStatus(data.id, currentLevelData.id - 1);
 				if(!previousLevelStatus.completedOnce) {
 					configureGoButton = false;

@@ -1,0 +1,247 @@
+// Stand-in for the Unity engine: GameObject (components, activation, SendMessage) and Transform (parent chain).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public sealed class GameObject : Object
+    {
+        internal List<Component> components = new List<Component>();
+        internal bool activeFlag = true, isAsset, dontDestroy;
+        Transform _transform;
+        public string tag = "Untagged";
+        public int layer;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name)
+        {
+            this.name = name;
+            _transform = new Transform();
+            _transform.gameObject = this;
+            components.Add(_transform);
+            Engine.Register(this);
+        }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+
+        public Transform transform { get { return _transform; } internal set { _transform = value; } }
+        public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return activeFlag; } }
+        public bool activeInHierarchy
+        {
+            get { return !destroyed && activeFlag && (_transform.parentT == null || _transform.parentT.gameObject.activeInHierarchy); }
+        }
+        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+
+        public void SetActive(bool value)
+        {
+            if (destroyed || activeFlag == value) return;
+            var before = Engine.ActiveStates(this);
+            activeFlag = value;
+            Engine.ApplyActiveStates(before);
+        }
+
+        internal void CollectSubtree(List<GameObject> into)
+        {
+            into.Add(this);
+            foreach (var c in _transform.children) c.gameObject.CollectSubtree(into);
+        }
+
+        // ---- components
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            Engine.Wake(c);
+            return c;
+        }
+        public Component AddComponent(string className)
+        {
+            var t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(x => x != null);
+            return t == null ? null : AddComponent(t);
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+        public Component GetComponentInChildren(Type type)
+        {
+            var all = new List<GameObject>(); CollectSubtree(all);
+            foreach (var go in all)
+            {
+                if (!go.activeInHierarchy) continue;
+                var c = go.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var all = new List<GameObject>(); CollectSubtree(all);
+            return all.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (var t = _transform; t != null; t = t.parentT) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
+            return default(T);
+        }
+
+        // Unity 4 shortcuts
+        public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public GUIText guiText { get { return GetComponent<GUIText>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        // ---- messages: every component (enabled or not) of an active object; no receiver logs an error.
+        public void SendMessage(string methodName) { Send(methodName, null, false, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { Send(methodName, value, true, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, null, false, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, value, true, options); }
+        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        {
+            var all = new List<GameObject>(); CollectSubtree(all);
+            foreach (var go in all) go.Send(methodName, value, true, SendMessageOptions.DontRequireReceiver);
+        }
+
+        internal bool Send(string methodName, object value, bool hasValue, SendMessageOptions options)
+        {
+            if (!activeInHierarchy) return false;
+            bool received = false;
+            foreach (var c in components.ToArray())
+            {
+                if (c.destroyed || !(c is MonoBehaviour)) continue;
+                var m = Engine.FindMessageMethod(c.GetType(), methodName, value);
+                if (m == null) continue;
+                received = true;
+                object r = Engine.Invoke(c, m, Engine.Args(m, value));
+                if (r is IEnumerator) ((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            return received;
+        }
+
+        // ---- Find: active objects only; "a/b" walks children.
+        public static GameObject Find(string name)
+        {
+            if (name.Contains("/"))
+            {
+                var parts = name.Trim('/').Split('/');
+                foreach (var go in Engine.SceneObjects())
+                    if (go.transform.parentT == null && go.name == parts[0] && go.activeInHierarchy)
+                    {
+                        var t = parts.Length == 1 ? go.transform : go.transform.Find(string.Join("/", parts.Skip(1)));
+                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    }
+                return null;
+            }
+            foreach (var go in Engine.SceneObjects()) if (go.name == name && go.activeInHierarchy) return go;
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (var go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
+            return null;
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        }
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentT;
+        internal List<Transform> children = new List<Transform>();
+        public Vector3 localPosition;
+        public Vector3 localScale = Vector3.one;
+        public Quaternion localRotation = Quaternion.identity;
+
+        // World position = parent's world position + localPosition (no rotation/scale composition).
+        public Vector3 position
+        {
+            get { return parentT == null ? localPosition : parentT.position + localPosition; }
+            set { localPosition = parentT == null ? value : value - parentT.position; }
+        }
+        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
+        public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
+        public Vector3 lossyScale
+        {
+            get
+            {
+                var s = localScale;
+                for (var p = parentT; p != null; p = p.parentT) s = Vector3.Scale(s, p.localScale);
+                return s;
+            }
+        }
+
+        public Transform parent { get { return parentT; } set { SetParent(value); } }
+        public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, parentT)) return;
+            var world = position;
+            var before = Engine.ActiveStates(gameObject);
+            if (parentT != null) parentT.children.Remove(this);
+            parentT = p;
+            if (p != null)
+            {
+                p.children.Add(this);
+                if (p.gameObject.isAsset) Engine.MakeAsset(gameObject);
+            }
+            if (worldPositionStays) position = world;
+            Engine.ApplyActiveStates(before);
+        }
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
+
+        // Finds a direct child by name (inactive too); "a/b" walks down.
+        public Transform Find(string name)
+        {
+            var t = this;
+            foreach (var part in name.Split('/'))
+            {
+                t = t.children.FirstOrDefault(c => !c.destroyed && c.gameObject.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+        public Transform FindChild(string name) { return Find(name); }
+
+        public void Translate(Vector3 v) { position += v; }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+    }
+}
