@@ -41,6 +41,21 @@ public class BonusShopElement : MonoBehaviour
 		RefreshUI();
 	}
 	
+	/// <summary>
+	/// The buy button's handler: upgrades the power-up when the coins allow it, counts the matching
+	/// UPGRADE_* achievement (ids 0-3 map to UPGRADE_TIME..UPGRADE_MAGNET) and refreshes the element.
+	/// </summary>
+	public void OnBuy()
+	{
+		int level = playerDataManager.GetPlayerPowerUpLevel(data.id);
+		playerDataManager.UpgradePowerUp(data.id);
+		if(playerDataManager.GetPlayerPowerUpLevel(data.id) > level)
+		{
+			AchievementManager.GetInstance().SafeAddNewAchievementSensorData((AchievementType)((int)AchievementType.UPGRADE_TIME + data.id));
+		}
+		RefreshUI();
+	}
+	
 	public void RefreshUI()
 	{
 		int level = playerDataManager.GetPlayerPowerUpLevel (data.id);

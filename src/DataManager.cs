@@ -95,7 +95,7 @@ public class DataManager : MonoBehaviour
 		return null;
 	}
 
-	public WorldData GetWorldData(int worldId)
+	WorldData GetWorldData(int worldId)
 	{
 		foreach (WorldData data in staticWorlds)
 		{

@@ -398,12 +398,12 @@ public class HudManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Subtracting the bonus moves the start earlier, so the chrono already counts bonus seconds;
+    /// The chrono shows "--:--" for the bonus seconds, then counts from zero;
     /// the level key is the first nine characters of the scene name ("Level-1-2"), which must be at
     /// least nine long.
     /// </summary>
     private void Begin() {
-        startTime = Time.time - currentTimeBonus;
+        startTime = Time.time;
         Umeng.GA.StartLevel(Application.loadedLevelName.Substring(0,9));
     }
     

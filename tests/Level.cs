@@ -23,13 +23,16 @@ public class Level
 
 	public BoxCollider2D Body { get { return player.GetComponent<BoxCollider2D>(); } }
 
-	/// <summary>Loads scene `name` (world and level from 0) built by this class and runs two frames.</summary>
-	public static Level Load(int world, int level, string name = null)
+	/// <summary>
+	/// Loads the level's scene (world and level from 0) built by this class, with `wire` done before
+	/// the scene wakes, and runs two frames.
+	/// </summary>
+	public static Level Load(int world, int level, System.Action<Level> wire = null)
 	{
 		Level l = new Level();
 		DataManager.GetInstance().SetCurrentLevel(world, level);
-		Engine.SceneBuilder = s => l.Build();
-		Application.LoadLevel(name ?? "Level-" + (world + 1) + "-" + (level + 1));
+		Engine.SceneBuilder = s => { l.Build(); if (wire != null) wire(l); };
+		Application.LoadLevel("Level-" + (world + 1) + "-" + (level + 1));
 		Engine.Frame();
 		Engine.Frame();
 		return l;

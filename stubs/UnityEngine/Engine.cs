@@ -9,7 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     // Host API of the stand-in. One Frame: Time advances by dt*timeScale; Start for new components;
-    // FixedUpdate (only when timeScale > 0), Update, coroutines, LateUpdate, then every action of
+    // FixedUpdate (only when timeScale > 0), Update, coroutines, LateUpdate, OnGUI, then every action of
     // Tickers (LeanTween adds its LeanTween.Update there); then due Destroy calls; then a pending LoadLevel.
     public static class Engine
     {
@@ -54,6 +54,8 @@ namespace UnityEngine
             foreach (var co in coroutines.ToArray()) if (co.Ready()) co.Step();
             coroutines.RemoveAll(c => c.done);
             Pass("LateUpdate");
+            Pass("OnGUI");
+            GUI.clicked = null;
             foreach (var t in Tickers.ToArray())
             {
                 try { t(); } catch (Exception e) { LogException(e); }
@@ -83,6 +85,7 @@ namespace UnityEngine
             time = unscaledTime = 0; frameCount = 0;
             Time.timeScale = 1f; Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Input.Reset();
+            GUI.clicked = null;
             PlayerPrefs.DeleteAll();
             Application.loadedLevelName = ""; Application.loadedLevel = 0; levelIndex.Clear();
             Resources.cache.Clear();

@@ -186,11 +186,17 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion localRotation = Quaternion.identity;
 
-        // World position = parent's world position + localPosition (no rotation/scale composition).
+        // World position = parent's world position + localPosition scaled by the parent's scale (no rotation),
+        // so a parent flipped with a negative x scale mirrors its children.
         public Vector3 position
         {
-            get { return parentT == null ? localPosition : parentT.position + localPosition; }
-            set { localPosition = parentT == null ? value : value - parentT.position; }
+            get { return parentT == null ? localPosition : parentT.position + Vector3.Scale(parentT.lossyScale, localPosition); }
+            set
+            {
+                if (parentT == null) { localPosition = value; return; }
+                Vector3 d = value - parentT.position, s = parentT.lossyScale;
+                localPosition = new Vector3(s.x != 0 ? d.x / s.x : 0, s.y != 0 ? d.y / s.y : 0, s.z != 0 ? d.z / s.z : 0);
+            }
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }

@@ -157,7 +157,10 @@ namespace UnityEngine
     public static class GUI
     {
         public static Color color = Color.white;
-        public static bool Button(Rect position, string text) { return false; }
+        internal static string clicked;
+        /// <summary>Host call: the button with this text is clicked in the next frame's OnGUI.</summary>
+        public static void Click(string text) { clicked = text; }
+        public static bool Button(Rect position, string text) { return text == clicked; }
         public static void Label(Rect position, string text) { }
     }
 
