@@ -36,12 +36,12 @@ public class UnlockMapNodeManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Undoes DisplayUnlockPanel: hides the panel and gives the level menu back. The map stays
-	/// unclickable (canBeClicked false) because the level panel is still open.
+	/// Undoes DisplayUnlockPanel: hides the panel and gives the map and the level menu back.
 	/// </summary>
 	public void OnClose() {
 		currentLevel = null;
 		levelSelectManager.unlockContainer.SetActive(false);
 		levelSelectManager.levelMenu.enabled = true;
+		levelSelectManager.mapManager.canBeClicked = true;
 	}
 }

@@ -23,9 +23,6 @@ public class LTDescr
 		return this;
 	}
 
-	/// <summary>Seconds of the tween already played.</summary>
-	public float passedTime { get { return passed; } }
-
 	/// <summary>Advances by dt; applies the value; true when finished.</summary>
 	internal bool Step(float dt)
 	{
@@ -46,9 +43,6 @@ public static class LeanTween
 {
 	static readonly List<LTDescr> tweens = new List<LTDescr>();
 	static readonly Action tick = Update;
-
-	/// <summary>Number of running tweens.</summary>
-	public static int Count { get { return tweens.Count; } }
 
 	public static LTDescr moveY(GameObject go, float y, float time)
 	{
@@ -72,11 +66,6 @@ public static class LeanTween
 			if (d.target == null || d.Step(dt))
 				tweens.Remove(d);
 		}
-	}
-
-	public static void Clear()
-	{
-		tweens.Clear();
 	}
 
 	static LTDescr Add(LTDescr d)

@@ -4,12 +4,7 @@ using UnityEngine;
 /// <summary>Base of widgets and panels; holds the left/right anchors the HUD swaps.</summary>
 public class UIRect : MonoBehaviour
 {
-	public class AnchorPoint
-	{
-		public Transform target;
-		public float relative;
-		public int absolute;
-	}
+	public class AnchorPoint { }
 
 	public AnchorPoint leftAnchor = new AnchorPoint();
 	public AnchorPoint rightAnchor = new AnchorPoint();
@@ -65,9 +60,6 @@ public abstract class UITweener : MonoBehaviour
 
 	float factor;
 	float direction = 1f;
-
-	/// <summary>Current position of the tween, 0 (from) to 1 (to).</summary>
-	public float tweenFactor { get { return factor; } }
 
 	/// <summary>1 while playing forward, -1 while playing backward.</summary>
 	public float playDirection { get { return direction; } }

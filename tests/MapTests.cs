@@ -218,7 +218,7 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
-	public void ClosingUnlockPanelGivesTheLevelMenuBack()
+	public void ClosingUnlockPanelGivesTheMapAndLevelMenuBack()
 	{
 		Profile.globalData.nbCoins = 1000;
 		LoadMap();
@@ -226,11 +226,10 @@ public class MapTests : GameTest
 		lv[4].OnPressLevel();
 		lsm.DisplayUnlockPanel();
 		Assert.Equal("600", unlock.priceLabel.text);
+		Assert.False(map.canBeClicked);
 		unlock.OnClose();
-		Assert.True(!unlock.gameObject.activeSelf && lsm.levelMenu.enabled && Open);
+		Assert.True(!unlock.gameObject.activeSelf && lsm.levelMenu.enabled && map.canBeClicked && Open);
 		Assert.Equal(1000, Profile.globalData.nbCoins);
 		Assert.Equal(MapNodeStatusType.LOCKED, Profile.GetLevelStatus(0, 4));
-		Back();
-		Assert.True(map.canBeClicked && !Open);
 	}
 }

@@ -171,7 +171,8 @@ public class MenuTests : GameTest
 		Key(KeyCode.Escape);
 		Assert.Equal("Credits", Application.loadedLevelName);
 		Engine.Run(4.5f);
-		Key(JoyStickConfig.a);
+		Input.ClickMouse(0);
+		Engine.Frame();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 

@@ -157,6 +157,9 @@ public class ObjectTests : GameTest
 		R.F();
 		Enter(p, l.Body);
 		Enter(high, l.Body);
+		DestroyPlatform under = Plat(Level.Box("U", Vector3.up * 4, Vector2.one));
+		under.destroyUnderneath = true;
+		Enter(under, l.Body);
 		Engine.Run(0.3f);
 		Assert.True(p.coll.enabled);
 		Engine.Run(0.4f);
@@ -164,6 +167,7 @@ public class ObjectTests : GameTest
 		Assert.True(l.player.IsFreezed && l.player.WaitingForGround);
 		Assert.Equal(0f, R.V(l).x);
 		Assert.True(high.coll.enabled && high.spriteRenderer.enabled);
+		Assert.False(under.coll.enabled);
 	}
 
 	[Fact]
@@ -350,7 +354,19 @@ public class ObjectTests : GameTest
 		TrapLauncher t = Put<TrapLauncher>();
 		DartLauncher d = Darts(TrapProjectileLoopType.LOOP);
 		t.traps = new[] { d.gameObject };
-		l.startCp.objectsToReset = new[] { b, a, s, tint, p, t, (Component)d }.Select(o => o.gameObject).ToArray();
+		Bumper bu = Put<Bumper>();
+		bu.timeBeforeExecute = 0.1f;
+		bu.isFreezedDuringTrajectory = true;
+		Sound(bu);
+		bu.freezedBumper = Put<FreezedBumper>();
+		ChangeDirection cd = Put<ChangeDirection>();
+		cd.playAnim = true;
+		Enter(bu, l.Body);
+		Engine.Run(0.2f);
+		Enter(bu, l.Body);
+		Exit(bu, l.Body);
+		Enter(cd, l.Body);
+		l.startCp.objectsToReset = new[] { b, a, s, tint, p, t, d, bu, (Component)cd }.Select(o => o.gameObject).ToArray();
 		l.startCp.coinsToReset = new[] { c.gameObject };
 		Enter(c, l.Body);
 		Enter(b, l.Body);
@@ -365,6 +381,10 @@ public class ObjectTests : GameTest
 		l.startCp.gameObject.SendMessage("OnPlayerRespawned");
 		R.F();
 		Assert.Equal(0, Rockets);
+		bu.freezedBumper.SendMessage("OnTriggerStay2D", l.Body);
+		Assert.False(l.player.IsFreezed);
+		Enter(cd, l.Body);
+		Enter(bu, l.Body);
 		Engine.Run(2);
 		Assert.Equal(0, Rockets);
 		Assert.True(c.mCollider.enabled && b.mCollider.enabled && b.mRenderer.enabled && p.coll.enabled && p.spriteRenderer.enabled);
@@ -379,6 +399,8 @@ public class ObjectTests : GameTest
 		Assert.Equal(2, l.coins.NbCoin);
 		Assert.True(l.monkey.enabled && l.player.IsFreezed);
 		Assert.Equal(1, Rockets);
+		Assert.Equal(2, bu.audio.PlayCount);
+		Assert.Equal(2, l.marcus.anim.GetTriggerCount("DemiTour"));
 		Assert.Empty(SecretsAtEnd());
 	}
 }

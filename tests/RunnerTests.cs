@@ -46,7 +46,6 @@ public class RunnerTests : GameTest
 		Input.PressButton("Jump");
 		F(2);
 		Assert.Equal(12f, V(l).y);
-		Input.ReleaseButton("Jump");
 		l.player.rigidbody2D.velocity = Vector2.zero;
 		Air(l);
 		l.hud.JumpButtonPressed();
@@ -69,6 +68,18 @@ public class RunnerTests : GameTest
 		Assert.Equal(new Vector2(-8, 12), V(l));
 		Assert.Equal(1f, l.player.rigidbody2D.gravityScale);
 		Assert.Equal("WallJump", l.marcus.anim.CurrentState);
+		l = Run();
+		BoxCollider2D w = Level.Box("W", new Vector3(1, 2, 0), new Vector2(1, 5), 11, "WallJump");
+		F(2);
+		l.hud.JumpButtonPressed();
+		F(2);
+		Air(l);
+		F();
+		Msg(l, "OnCollisionEnter2D", new Collision2D(w));
+		Assert.False(l.marcus.AgainstWallJump);
+		l.player.rigidbody2D.velocity = -Vector2.up;
+		Msg(l, "OnCollisionEnter2D", new Collision2D(w));
+		Assert.True(l.marcus.AgainstWallJump);
 	}
 
 	[Fact]

@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: Component, Behaviour, MonoBehaviour and coroutines.
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -15,31 +13,16 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
 
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object value) { gameObject.BroadcastMessage(methodName, value); }
 
         // Unity 4 shortcuts: GetComponent lookups, null when missing.
         public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
         public Collider collider { get { return gameObject.collider; } }
-        public Collider2D collider2D { get { return gameObject.collider2D; } }
         public AudioSource audio { get { return gameObject.audio; } }
         public Renderer renderer { get { return gameObject.renderer; } }
         public GUIText guiText { get { return gameObject.guiText; } }
-        public Camera camera { get { return gameObject.camera; } }
     }
 
     public class Behaviour : Component
@@ -51,7 +34,6 @@ namespace UnityEngine
             get { return _enabled; }
             set { _enabled = value; if (awoken) Engine.Refresh(this); }
         }
-        public bool isActiveAndEnabled { get { return live; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -71,7 +53,6 @@ namespace UnityEngine
             var r = (IEnumerator)Engine.Invoke(this, m, Engine.Args(m, value));
             return StartRoutine(r, methodName);
         }
-        [Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
         Coroutine StartRoutine(IEnumerator routine, string methodName)
         {
@@ -91,28 +72,10 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines) if (c.owner == this && c.method == methodName) c.done = true;
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines()
         {
             foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true;
         }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            var m = Engine.FindMessageMethod(GetType(), methodName, null);
-            if (m != null) Engine.Invoke(this, m, null);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -121,8 +84,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // A running coroutine: resumed by Engine.Frame after Update until its routine ends or its owner goes.
     public sealed class Coroutine : YieldInstruction

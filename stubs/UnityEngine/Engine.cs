@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly List<GameObject> assets = new List<GameObject>();
         static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static double time, unscaledTime;
+        internal static double time;
         internal static int frameCount;
         internal static string pendingLevel;
         static readonly Dictionary<string, int> levelIndex = new Dictionary<string, int>();
@@ -26,18 +26,14 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Run once per frame after LateUpdate (LeanTween adds LeanTween.Update here when it starts a tween). Emptied by Clear.</summary>
         public static readonly List<Action> Tickers = new List<Action>();
-        /// <summary>Run by Clear so outside libraries (LeanTween...) reset their static state. Kept by Clear.</summary>
-        public static readonly List<Action> ClearHooks = new List<Action>();
         /// <summary>Exceptions thrown by game code called from the engine (also logged with Debug.LogException).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
         public static void Frame(float dt = 1f / 60f)
         {
             frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             time += Time.deltaTime;
-            unscaledTime += dt;
             Input.BeginFrame();
 
             foreach (var go in SceneObjects())
@@ -82,17 +78,15 @@ namespace UnityEngine
             foreach (var go in scene.Concat(assets).ToArray()) go.destroyed = true;
             scene.Clear(); assets.Clear(); coroutines.Clear(); pendingDestroy.Clear();
             pendingLevel = null; SceneBuilder = null;
-            time = unscaledTime = 0; frameCount = 0;
-            Time.timeScale = 1f; Time.deltaTime = Time.unscaledDeltaTime = 0f;
+            time = 0; frameCount = 0;
+            Time.timeScale = 1f; Time.deltaTime = 0f;
             Input.Reset();
             GUI.clicked = null;
             PlayerPrefs.DeleteAll();
-            Application.loadedLevelName = ""; Application.loadedLevel = 0; levelIndex.Clear();
+            Application.loadedLevelName = ""; levelIndex.Clear();
             Resources.cache.Clear();
             AudioListener.volume = 1f;
-            QualitySettings.level = 0;
             Handheld.PlayedMovies.Clear();
-            foreach (var h in ClearHooks.ToArray()) h();
             Tickers.Clear();
             Debug.Reset();
             Exceptions.Clear();
@@ -133,7 +127,6 @@ namespace UnityEngine
             int index;
             if (!levelIndex.TryGetValue(level, out index)) levelIndex[level] = index = levelIndex.Count;
             Application.loadedLevelName = level;
-            Application.loadedLevel = index;
             if (SceneBuilder != null) SceneBuilder(level);
             foreach (var go in SceneObjects())
                 go.Send("OnLevelWasLoaded", index, true, SendMessageOptions.DontRequireReceiver);
@@ -289,12 +282,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get { return (float)Engine.time; } }
-        public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime = 0.02f;
-        public static int frameCount { get { return Engine.frameCount; } }
         static float scale = 1f;
         public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
     }
@@ -302,43 +290,30 @@ namespace UnityEngine
     // Input: host presses make GetKeyDown/anyKeyDown true for the next frame only; releases make GetKeyUp true likewise.
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), downNext = new HashSet<KeyCode>(), upNext = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly HashSet<string> bHeld = new HashSet<string>(), bDownNext = new HashSet<string>(), bUpNext = new HashSet<string>(), bDown = new HashSet<string>(), bUp = new HashSet<string>();
-        static readonly HashSet<int> mUpNext = new HashSet<int>(), mUp = new HashSet<int>();
-        public static Vector3 mousePosition = Vector3.zero;
+        static readonly HashSet<KeyCode> downNext = new HashSet<KeyCode>(), upNext = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<string> bDownNext = new HashSet<string>(), bDown = new HashSet<string>();
+        static readonly HashSet<int> mouseUpNext = new HashSet<int>(), mouseUp = new HashSet<int>();
 
         // host calls
-        public static void Press(KeyCode key) { held.Add(key); downNext.Add(key); }
-        public static void Release(KeyCode key) { held.Remove(key); upNext.Add(key); }
-        public static void PressButton(string button) { bHeld.Add(button); bDownNext.Add(button); }
-        public static void ReleaseButton(string button) { bHeld.Remove(button); bUpNext.Add(button); }
-        public static void ClickMouse(int button) { mUpNext.Add(button); }
+        public static void Press(KeyCode key) { downNext.Add(key); }
+        public static void Release(KeyCode key) { upNext.Add(key); }
+        public static void PressButton(string button) { bDownNext.Add(button); }
+        public static void ClickMouse(int button) { mouseUpNext.Add(button); }
 
         static void Move<T>(HashSet<T> from, HashSet<T> to) { to.Clear(); to.UnionWith(from); from.Clear(); }
-        internal static void BeginFrame() { Move(downNext, down); Move(upNext, up); Move(bDownNext, bDown); Move(bUpNext, bUp); Move(mUpNext, mUp); }
-        internal static void EndFrame() { down.Clear(); up.Clear(); bDown.Clear(); bUp.Clear(); mUp.Clear(); }
+        internal static void BeginFrame() { Move(downNext, down); Move(upNext, up); Move(bDownNext, bDown); Move(mouseUpNext, mouseUp); }
+        internal static void EndFrame() { down.Clear(); up.Clear(); bDown.Clear(); mouseUp.Clear(); }
         internal static void Reset()
         {
             EndFrame();
-            foreach (var s in new[] { held, downNext, upNext }) s.Clear();
-            foreach (var s in new[] { bHeld, bDownNext, bUpNext }) s.Clear();
-            mUpNext.Clear();
-            mousePosition = Vector3.zero;
+            downNext.Clear(); upNext.Clear(); bDownNext.Clear(); mouseUpNext.Clear();
         }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetButtonDown(string name) { return bDown.Contains(name); }
-        public static bool GetButtonUp(string name) { return bUp.Contains(name); }
-        public static bool GetButton(string name) { return bHeld.Contains(name); }
-        public static bool GetMouseButtonUp(int button) { return mUp.Contains(button); }
-        public static bool GetMouseButtonDown(int button) { return mUp.Contains(button); }
-        public static bool GetMouseButton(int button) { return false; }
-        public static float GetAxis(string name) { return 0f; }
-        public static bool anyKeyDown { get { return down.Count > 0 || bDown.Count > 0 || mUp.Count > 0; } }
-        public static bool anyKey { get { return held.Count > 0 || bHeld.Count > 0; } }
-        public static int touchCount { get { return 0; } }
+        public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
+        public static bool anyKeyDown { get { return down.Count > 0 || bDown.Count > 0; } }
     }
 
     public static class Application
@@ -346,11 +321,7 @@ namespace UnityEngine
         static string dataPath = Path.Combine(Path.GetTempPath(), "UnityStandInPersistentData");
         public static string persistentDataPath { get { return dataPath; } set { dataPath = value; } }
         public static string loadedLevelName { get; internal set; } = "";
-        public static int loadedLevel { get; internal set; }
-        public static bool isLoadingLevel { get { return Engine.pendingLevel != null; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
 
         // Takes effect at the end of the current (or next) Engine.Frame.
         public static void LoadLevel(string name) { Engine.pendingLevel = name; }
@@ -364,8 +335,5 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             File.WriteAllBytes(full, new Texture2D(16, 16).EncodeToPNG());
         }
-
-        public static void Quit() { Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 }

@@ -8,8 +8,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-        public static Vector2 gravity = new Vector2(0, -9.81f);
 
         struct Box { public BoxCollider2D col; public float minX, minY, maxX, maxY; }
 
@@ -40,10 +38,6 @@ namespace UnityEngine
                 return dx * dx + dy * dy <= radius * radius;
             }).Select(b => (Collider2D)b.col).ToArray();
         }
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            return OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        }
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers)
         {
             var all = OverlapCircleAll(point, radius, layerMask);
@@ -60,22 +54,19 @@ namespace UnityEngine
             {
                 // slab test on the segment start + t*d, t in [0,1]
                 float t0 = 0f, t1 = 1f;
-                Vector2 normal = Vector2.zero;
-                if (!Slab(start.x, d.x, b.minX, b.maxX, ref t0, ref t1, ref normal, true)) continue;
-                if (!Slab(start.y, d.y, b.minY, b.maxY, ref t0, ref t1, ref normal, false)) continue;
-                float len = d.magnitude;
-                hits.Add(new RaycastHit2D { collider = b.col, fraction = t0, distance = t0 * len, point = start + d * t0, normal = normal });
+                if (!Slab(start.x, d.x, b.minX, b.maxX, ref t0, ref t1)) continue;
+                if (!Slab(start.y, d.y, b.minY, b.maxY, ref t0, ref t1)) continue;
+                hits.Add(new RaycastHit2D { collider = b.col, fraction = t0 });
             }
             return hits.OrderBy(h => h.fraction).ToArray();
         }
 
-        static bool Slab(float s, float d, float min, float max, ref float t0, ref float t1, ref Vector2 normal, bool isX)
+        static bool Slab(float s, float d, float min, float max, ref float t0, ref float t1)
         {
             if (Math.Abs(d) < 1e-9f) return s >= min && s <= max;
             float a = (min - s) / d, b = (max - s) / d;
-            float sign = -1f;
-            if (a > b) { var tmp = a; a = b; b = tmp; sign = 1f; }
-            if (a > t0) { t0 = a; normal = isX ? new Vector2(sign, 0) : new Vector2(0, sign); }
+            if (a > b) { var tmp = a; a = b; b = tmp; }
+            if (a > t0) t0 = a;
             if (b < t1) t1 = b;
             return t0 <= t1;
         }
