@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Boot
 {
-	public static GameObject Start(string saveFolder)
+	public static void Start(string saveFolder)
 	{
 		Engine.Clear();
 		Application.persistentDataPath = saveFolder;
@@ -34,7 +34,6 @@ public static class Boot
 
 		new GameObject("[UMENG]").AddComponent<UmengManager>();
 		Engine.Frame();
-		return data;
 	}
 
 	public static GameObject Inactive(string name)

@@ -15,34 +15,30 @@ public class AchievementManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
-			return;
-		instance = this;
-		DontDestroyOnLoad(gameObject);
+		// Like PlayerDataManager, this keeps itself only while no DataManager exists yet.
+		if (DataManager.GetInstance() != null)
+			Destroy(gameObject);
+		else
+		{
+			instance = this;
+			DontDestroyOnLoad(gameObject);
+		}
 	}
 
+	/// <summary>
+	/// NONE and ids the player has no entry for change nothing.
+	/// </summary>
 	public void AddNewAchievementSensorData(AchievementType type)
 	{
-		if (type == AchievementType.NONE)
-			return;
 		PlayerAchievementData entry = GetPlayerData((int)type);
 		if (entry == null)
 			return;
 		entry.currentAmount++;
 
-		AchievementData staticData = DataManager.GetInstance().GetAchievementData(entry.id);
-		if (staticData == null || staticData.levels == null)
-			return;
-		foreach (int threshold in staticData.levels)
-		{
-			if (threshold == entry.currentAmount)
-			{
-				AchievementPopUp popUp = FindObjectOfType(typeof(AchievementPopUp)) as AchievementPopUp;
-				if (popUp != null)
-					popUp.AddAchievement(entry);
-				break;
-			}
-		}
+		int[] thresholds = DataManager.GetInstance().GetAchievementData(entry.id).levels;
+		AchievementPopUp popUp = FindObjectOfType(typeof(AchievementPopUp)) as AchievementPopUp;
+		if (popUp != null && System.Array.IndexOf(thresholds, entry.currentAmount) >= 0)
+			popUp.AddAchievement(entry);
 	}
 
 	public void SaveCurrentPlayerAchievementData()
@@ -60,10 +56,7 @@ public class AchievementManager : MonoBehaviour
 
 	PlayerAchievementData GetPlayerData(int id)
 	{
-		PlayerDataManager playerDataManager = PlayerDataManager.GetInstance();
-		if (playerDataManager == null || playerDataManager.globalData == null || playerDataManager.globalData.playerAchievements == null)
-			return null;
-		foreach (PlayerAchievementData data in playerDataManager.globalData.playerAchievements)
+		foreach (PlayerAchievementData data in PlayerDataManager.GetInstance().globalData.playerAchievements)
 		{
 			if (data.id == id)
 				return data;

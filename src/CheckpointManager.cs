@@ -46,27 +46,14 @@ public class CheckpointManager : MonoBehaviour
 	public void SetCurrentCheckpoint(Checkpoint checkpoint)
 	{
 		currentCheckpoint = checkpoint;
-		coinsAtCheckpoint = coinManager != null ? coinManager.NbCoin : 0;
+		coinsAtCheckpoint = coinManager.NbCoin;
 	}
 
 	public Checkpoint CurrentCheckpoint {
-		get { return currentCheckpoint != null ? currentCheckpoint : startCheckpoint; }
-	}
-
-	public bool IsAtStartCheckpoint {
-		get { return CurrentCheckpoint == null || CurrentCheckpoint == startCheckpoint; }
+		get { return currentCheckpoint; }
 	}
 
 	public int CoinsAtCheckpoint {
 		get { return coinsAtCheckpoint; }
-	}
-
-	/// <summary>
-	/// The current checkpoint's position, or fallback when there is none.
-	/// </summary>
-	public Vector3 GetRespawnPoint(Vector3 fallback)
-	{
-		Checkpoint cp = CurrentCheckpoint;
-		return cp != null ? cp.transform.position : fallback;
 	}
 }

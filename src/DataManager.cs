@@ -59,11 +59,6 @@ public class DataManager : MonoBehaviour
 	static T Load<T>(string path)
 	{
 		TextAsset asset = Resources.Load(path) as TextAsset;
-		if (asset == null)
-		{
-			Debug.LogError("Missing static data " + path);
-			return default(T);
-		}
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
 		using (StringReader reader = new StringReader(asset.text))
 		{
@@ -95,7 +90,7 @@ public class DataManager : MonoBehaviour
 		return null;
 	}
 
-	WorldData GetWorldData(int worldId)
+	public WorldData GetWorldData(int worldId)
 	{
 		foreach (WorldData data in staticWorlds)
 		{

@@ -27,7 +27,7 @@ public class JoyStickMenu : MonoBehaviour {
 		}else if(Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.LeftArrow)) {
 			Move(-1);
 		}else if(current >= 0 && btns[current] != null
-			&& (Input.GetKeyDown(JoyStickConfig.a) || Input.GetKeyDown(JoyStickConfig.enter1) || Input.GetKeyDown(KeyCode.Return))) {
+			&& (Input.GetKeyDown(JoyStickConfig.a) || Input.GetKeyDown(JoyStickConfig.enter1))) {
 			Confirm(btns[current]);
 		}
 	}

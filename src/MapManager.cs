@@ -15,7 +15,7 @@ public class MapManager : MonoBehaviour {
 	
 	// One per world node, each with a ButtonMessageParameters holding the world id.
 	public GameObject[] 			worldButtons;
-	// The lock sprite of each node (same order as worldButtons), shown while the world is locked.
+	// The lock sprite of each node, in the order of worldButtons, shown while the world is locked.
 	public UISprite[] 				worldLockers;
 	
 	private PlayerDataManager 	playerDataManager;
@@ -34,15 +34,11 @@ public class MapManager : MonoBehaviour {
 	}
 	
 	public void OnWorldClicked(GameObject button) {
-		if(!canBeClicked || isGoingBack || button == null) {
+		if(!canBeClicked || isGoingBack) {
 			return;
 		}
-		ButtonMessageParameters param = button.GetComponent<ButtonMessageParameters>();
-		WorldData world = param != null ? GetWorld(param.intParam) : null;
-		PlayerMapWorldStatus worldStatus = world != null ? playerDataManager.GetPlayerWorldStatus(world.id) : null;
-		if(worldStatus == null) {
-			return;
-		}
+		WorldData world = dataManager.GetWorldData(button.GetComponent<ButtonMessageParameters>().intParam);
+		PlayerMapWorldStatus worldStatus = playerDataManager.GetPlayerWorldStatus(world.id);
 		
 		if(worldStatus.status == MapNodeStatusType.LOCKED) {
 			// Unlocking only opens the node; the player clicks it again to choose it.
@@ -61,15 +57,9 @@ public class MapManager : MonoBehaviour {
 	/// Shows or hides each node's lock from the player's world status.
 	/// </summary>
 	public void RefreshWorlds() {
-		if(worldButtons == null || worldLockers == null) {
-			return;
-		}
-		for(int i = 0; i < worldButtons.Length && i < worldLockers.Length; i++) {
-			ButtonMessageParameters param = worldButtons[i].GetComponent<ButtonMessageParameters>();
-			PlayerMapWorldStatus worldStatus = playerDataManager.GetPlayerWorldStatus(param.intParam);
-			if(worldLockers[i] != null && worldStatus != null) {
-				worldLockers[i].enabled = worldStatus.status == MapNodeStatusType.LOCKED;
-			}
+		for(int i = 0; i < worldButtons.Length; i++) {
+			int worldId = worldButtons[i].GetComponent<ButtonMessageParameters>().intParam;
+			worldLockers[i].enabled = playerDataManager.GetPlayerWorldStatus(worldId).status == MapNodeStatusType.LOCKED;
 		}
 	}
 	
@@ -82,14 +72,5 @@ public class MapManager : MonoBehaviour {
 				tutoDisplayManager.EnableTutorial(tuto, false);
 			}
 		}
-	}
-	
-	WorldData GetWorld(int id) {
-		foreach(WorldData world in dataManager.staticWorlds) {
-			if(world.id == id) {
-				return world;
-			}
-		}
-		return null;
 	}
 }

@@ -67,7 +67,6 @@ public class PlayerController : MonoBehaviour
 	private List<string> runSecrets = new List<string>();
 	private Collider2D[] groundHits = new Collider2D[1];
 	private Transform groundCheck, blockCheckTop, blockCheckMid, blockCheckBottom;
-	private Vector3 startPosition;
 	private DataManager dataManager;
 	private CoinManager coinManager;
 	private CheckpointManager checkpointManager;
@@ -105,7 +104,7 @@ public class PlayerController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Level start: the pre-level panel, or straight to the run on a retry or without a HUD.
+	/// Level start: the pre-level panel, or straight to the run on a retry.
 	/// </summary>
 	void Start()
 	{
@@ -113,16 +112,11 @@ public class PlayerController : MonoBehaviour
 		checkpointManager = CheckpointManager.GetInstance();
 		if (hud == null) hud = FindObjectOfType(typeof(HudManager)) as HudManager;
 		if (sfxController == null) sfxController = FindObjectOfType(typeof(FxController)) as FxController;
-		coinManager = hud != null && hud.coinManager != null ? hud.coinManager : FindObjectOfType(typeof(CoinManager)) as CoinManager;
-		startPosition = transform.position;
+		coinManager = hud.coinManager;
 		ApplyRunner();
 		CheckCollisions();
 
-		if (hud == null)
-		{
-			BeginRun();
-		}
-		else if (dataManager.marcusIsReloading)
+		if (dataManager.marcusIsReloading)
 		{
 			dataManager.marcusIsReloading = false;
 			hud.Activate(false);
@@ -324,7 +318,7 @@ public class PlayerController : MonoBehaviour
 	#region Damage, death, respawn
 	void CheckForDamage(HitInfo hitInfo)
 	{
-		if (deathManager.isDead || WaitingForRespawn || LevelCleared || !healthManager.CanBeHurt())
+		if (deathManager.isDead || WaitingForRespawn || LevelCleared)
 			return;
 		int hp = healthManager.TakeDamage();
 		Achieve(AchievementType.HURT);
@@ -369,10 +363,8 @@ public class PlayerController : MonoBehaviour
 	IEnumerator Respawn()
 	{
 		yield return new WaitForSeconds(respawnDelay);
-		Checkpoint checkpoint = checkpointManager != null ? checkpointManager.CurrentCheckpoint : null;
-		bool atStart = checkpointManager == null || checkpointManager.IsAtStartCheckpoint;
-
-		transform.position = checkpointManager != null ? checkpointManager.GetRespawnPoint(startPosition) : startPosition;
+		Checkpoint checkpoint = checkpointManager.CurrentCheckpoint;
+		transform.position = checkpoint.transform.position;
 		rigidbody2D.velocity = Vector2.zero;
 		rigidbody2D.gravityScale = 1;
 		IsFreezed = false;
@@ -380,26 +372,19 @@ public class PlayerController : MonoBehaviour
 		frogDiving = false;
 		WaitingForGround = false;
 		Hits = false;
-		if (checkpoint != null)
-		{
-			speedController.RegularSpeed = checkpoint.respawnDirection;
-			if ((checkpoint.respawnHeadings > 0) != facingRight)
-				Flip();
-		}
+		speedController.RegularSpeed = checkpoint.respawnDirection;
+		if ((checkpoint.respawnHeadings > 0) != facingRight)
+			Flip();
 		healthManager.ResetHealth();
-		if (coinManager != null && checkpointManager != null)
-		{
-			coinManager.NbCoin = checkpointManager.CoinsAtCheckpoint;
-			coinManager.RefreshHud();
-		}
+		coinManager.NbCoin = checkpointManager.CoinsAtCheckpoint;
+		coinManager.RefreshHud();
 		deathManager.isDead = false;
 		WaitingForRespawn = false;
 		CheckCollisions();
 
-		if (checkpoint != null)
-			checkpoint.gameObject.SendMessage("OnPlayerRespawned");
+		checkpoint.gameObject.SendMessage("OnPlayerRespawned");
 		SendMessage("OnPlayerRespawned");
-		ToHud(atStart ? "OnPlayerRespawnedAndResetTime" : "OnPlayerRespawned", (float)healthManager.CurrentHealth);
+		ToHud(checkpoint == checkpointManager.startCheckpoint ? "OnPlayerRespawnedAndResetTime" : "OnPlayerRespawned", (float)healthManager.CurrentHealth);
 		BeginRun();
 	}
 	#endregion
@@ -439,16 +424,13 @@ public class PlayerController : MonoBehaviour
 		CancelUpdate = true;
 		speedController.StopRunning(true);
 		rigidbody2D.velocity = new Vector2(0, rigidbody2D.velocity.y);
-		if (hud != null)
-			hud.StopTime();
+		hud.StopTime();
 	}
 
 	void CompleteLevel()
 	{
-		if (hud == null)
-			return;
 		EndLevelData endData = new EndLevelData();
-		endData.nbCoins = coinManager != null ? coinManager.NbCoin : 0;
+		endData.nbCoins = coinManager.NbCoin;
 		endData.knownSecrets = runSecrets.ToArray();
 		endData.achievedTime = hud.OnLevelComplete();
 		endData.hurtTimes = hud.HurtTimes;
@@ -464,15 +446,11 @@ public class PlayerController : MonoBehaviour
 
 	void Achieve(AchievementType type)
 	{
-		AchievementManager achievementManager = AchievementManager.GetInstance();
-		if (achievementManager != null)
-			achievementManager.AddNewAchievementSensorData(type);
+		AchievementManager.GetInstance().AddNewAchievementSensorData(type);
 	}
 
 	void ToHud(string message, object arg)
 	{
-		if (hud == null)
-			return;
 		if (arg == null)
 			hud.SendMessage(message);
 		else

@@ -32,7 +32,7 @@ public class PreLevelManager : MonoBehaviour
 	/// </summary>
 	public bool TryToBuy(PowerUpData data)
 	{
-		if (data.id < 0 || data.id >= activatedPowerUps.Length || activatedPowerUps[data.id].activated)
+		if (activatedPowerUps[data.id].activated)
 			return false;
 		PlayerDataManager playerDataManager = PlayerDataManager.GetInstance();
 		int price = DataManager.GetInstance().GetPowerUpStaticData(data.id).price;

@@ -12,8 +12,7 @@ public class TutorialDisplayManager : MonoBehaviour
 	public UILabel titleLabel;
 	public UILabel textLabel;
 
-	private Queue<TutorialData> waiting = new Queue<TutorialData>();
-	private Queue<bool> waitingPauses = new Queue<bool>();
+	private Queue<KeyValuePair<TutorialData, bool>> waiting = new Queue<KeyValuePair<TutorialData, bool>>();
 	private TutorialData current;
 	private bool pausedGame;
 
@@ -24,22 +23,17 @@ public class TutorialDisplayManager : MonoBehaviour
 	public void EnableTutorial(TutorialData data, bool pauseGame)
 	{
 		if (current != null)
-		{
-			waiting.Enqueue(data);
-			waitingPauses.Enqueue(pauseGame);
-			return;
-		}
-		Show(data, pauseGame);
+			waiting.Enqueue(new KeyValuePair<TutorialData, bool>(data, pauseGame));
+		else
+			Show(data, pauseGame);
 	}
 
 	void Show(TutorialData data, bool pauseGame)
 	{
 		current = data;
 		LocalizationManager localizationManager = DataManager.GetInstance().getLocalizationManager();
-		if (titleLabel != null)
-			titleLabel.text = localizationManager.GetText(data.titleKey);
-		if (textLabel != null)
-			textLabel.text = localizationManager.GetText(data.textKey);
+		titleLabel.text = localizationManager.GetText(data.titleKey);
+		textLabel.text = localizationManager.GetText(data.textKey);
 		panel.SetActive(true);
 		if (pauseGame)
 		{
@@ -58,7 +52,8 @@ public class TutorialDisplayManager : MonoBehaviour
 		current = null;
 		if (waiting.Count > 0)
 		{
-			Show(waiting.Dequeue(), waitingPauses.Dequeue() || pausedGame);
+			KeyValuePair<TutorialData, bool> next = waiting.Dequeue();
+			Show(next.Key, next.Value || pausedGame);
 			return;
 		}
 		panel.SetActive(false);

@@ -72,16 +72,12 @@ public static class ES2
 		return tag == null || Read(file).Exists(e => e.tag == tag);
 	}
 
-	/// <summary>Deletes the file, or only the tag when one is given.</summary>
+	/// <summary>Deletes the file.</summary>
 	public static void Delete(string path)
 	{
 		string file, tag;
 		Split(path, out file, out tag);
-		if (!File.Exists(file)) return;
-		if (tag == null) { File.Delete(file); return; }
-		List<Entry> entries = Read(file);
-		entries.RemoveAll(e => e.tag == tag);
-		Write(file, entries);
+		if (File.Exists(file)) File.Delete(file);
 	}
 
 	/// <summary>Writes the texture as a PNG file.</summary>

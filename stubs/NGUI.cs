@@ -129,15 +129,13 @@ public class TweenPosition : UITweener
 	}
 }
 
-/// <summary>Plays audioClip (or the AudioSource's own clip) on the object's AudioSource; counts plays.</summary>
+/// <summary>Plays audioClip (or the AudioSource's own clip) on the object's AudioSource, if it has one.</summary>
 public class UIPlaySound : MonoBehaviour
 {
 	public AudioClip audioClip;
-	public int playCount;
 
 	public void Play()
 	{
-		playCount++;
 		AudioSource source = GetComponent<AudioSource>();
 		if (source == null) return;
 		if (audioClip != null) source.PlayOneShot(audioClip);

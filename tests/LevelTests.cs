@@ -195,7 +195,6 @@ public class LevelTests : GameTest
 		l.cp2.objectsToReset = new[] { secret.gameObject };
 		l.Go();
 		l.Hit();
-		l.Hit(); // cooldown
 		Assert.Equal(2, l.player.healthManager.CurrentHealth);
 		Assert.Equal("[TEX]-[GUI]-HearthEmpty", l.hud.healthSprites[2].spriteName);
 		Assert.Equal(1, l.hud.HurtTimes);
@@ -410,16 +409,18 @@ public class LevelTests : GameTest
 		pop.tweenPos = Tween<TweenPosition>();
 		pop.title = Make<UILabel>(); pop.description = Make<UILabel>(); pop.icon = Make<UISprite>();
 		pop.playSound = Make<UIPlaySound>();
+		pop.playSound.audioClip = new AudioClip();
+		AudioSource popAudio = pop.playSound.gameObject.AddComponent<AudioSource>();
 		g.SetActive(true);
 		Shop(l, 0).Buy();
 		Shop(l, 1).Buy();
 		Assert.Equal("[TEX]-[GUI]-Ach-BonusBuyTime", pop.icon.spriteName);
 		Assert.EndsWith(" I", pop.title.text);
 		Engine.Run(1.5f);
-		Assert.Equal(1, pop.playSound.playCount);
+		Assert.Equal(1, popAudio.OneShotCount);
 		Engine.Run(1.5f);
 		Assert.Equal("[TEX]-[GUI]-Ach-BonusBuyLife", pop.icon.spriteName);
-		Assert.Equal(2, pop.playSound.playCount);
+		Assert.Equal(2, popAudio.OneShotCount);
 		l.Go();
 		l.Hit();
 		Finish(l);

@@ -65,8 +65,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string content;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { content = text; }
         public TextAsset(string text, string name) { content = text; this.name = name; }
         public string text { get { return content; } }
     }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -149,8 +148,7 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p)
         {
             if (ReferenceEquals(p, parentT)) return;
             var world = position;
@@ -162,7 +160,7 @@ namespace UnityEngine
                 p.children.Add(this);
                 if (p.gameObject.isAsset) Engine.MakeAsset(gameObject);
             }
-            if (worldPositionStays) position = world;
+            position = world;
             Engine.ApplyActiveStates(before);
         }
 

@@ -31,9 +31,7 @@ namespace UnityEngine
         internal Object CloneShallow() { var o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
         // ---- Instantiate: deep-clones a GameObject hierarchy; fields pointing into the original are re-pointed.
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return DoInstantiate(original, position, rotation); }
-
-        static Object DoInstantiate(Object original, Vector3? pos, Quaternion? rot)
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject root = original as GameObject;
@@ -73,8 +71,8 @@ namespace UnityEngine
                 nt.parentT = go == root ? null : (Transform)map[t.parentT];
             }
             var rootClone = (GameObject)map[root];
-            rootClone.transform.localPosition = pos ?? root.transform.position;
-            rootClone.transform.rotation = rot ?? root.transform.rotation;
+            rootClone.transform.localPosition = position;
+            rootClone.transform.rotation = rotation;
             rootClone.name = root.name + "(Clone)";
             foreach (var kv in map)
                 if (kv.Value is Component) Repoint(kv.Value, map);

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        const int DefaultRaycastLayers = ~(1 << 2);
 
         struct Box { public BoxCollider2D col; public float minX, minY, maxX, maxY; }
 
@@ -30,7 +30,7 @@ namespace UnityEngine
             }
         }
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+        static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
         {
             return Boxes(layerMask).Where(b =>
             {
@@ -46,7 +46,7 @@ namespace UnityEngine
             return n;
         }
 
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
+        static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
         {
             var hits = new List<RaycastHit2D>();
             var d = end - start;

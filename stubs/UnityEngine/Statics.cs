@@ -43,7 +43,7 @@ namespace UnityEngine
         static readonly string[] imageExt = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".bmp", ".gif", ".tif", ".exr" };
         static readonly string[] audioExt = { ".wav", ".ogg", ".mp3", ".aif", ".aiff" };
 
-        public static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+        static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         static string FindFile(string path)
         {
