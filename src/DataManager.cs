@@ -80,24 +80,12 @@ public class DataManager : MonoBehaviour
 	public LevelData GetLevelData(int worldId, int levelId)
 	{
 		WorldData world = GetWorldData(worldId);
-		if (world == null)
-			return null;
-		foreach (LevelData data in world.levels)
-		{
-			if (data.id == levelId)
-				return data;
-		}
-		return null;
+		return world == null ? null : System.Array.Find(world.levels, data => data.id == levelId);
 	}
 
 	public WorldData GetWorldData(int worldId)
 	{
-		foreach (WorldData data in staticWorlds)
-		{
-			if (data.id == worldId)
-				return data;
-		}
-		return null;
+		return System.Array.Find(staticWorlds, data => data.id == worldId);
 	}
 
 	public WorldData GetWorldData()
@@ -107,32 +95,17 @@ public class DataManager : MonoBehaviour
 
 	public PowerUpData GetPowerUpStaticData(int id)
 	{
-		foreach (PowerUpData data in powerUpStaticData)
-		{
-			if (data.id == id)
-				return data;
-		}
-		return null;
+		return System.Array.Find(powerUpStaticData, data => data.id == id);
 	}
 
 	public AchievementData GetAchievementData(int id)
 	{
-		foreach (AchievementData data in achievementData)
-		{
-			if (data.id == id)
-				return data;
-		}
-		return null;
+		return System.Array.Find(achievementData, data => data.id == id);
 	}
 
 	public TutorialData GetTutorialData(int id)
 	{
-		foreach (TutorialData data in tutos)
-		{
-			if (data.id == id)
-				return data;
-		}
-		return null;
+		return System.Array.Find(tutos, data => data.id == id);
 	}
 
 	public void SetCurrentLevel(int worldId, int levelId)
