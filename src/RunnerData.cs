@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Numbers of the player held by the scene: hearts at the start of a life and the delay after a
-/// hit during which the player cannot be hurt again.
+/// Numbers of the player held by the scene: hearts at the start of a life and the hero's attack
+/// cooldown, the least time between two hits of the hit button.
 /// </summary>
 [System.Serializable]
 public class RunnerData

@@ -36,12 +36,12 @@ public class UnlockMapNodeManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Undoes DisplayUnlockPanel: hides the panel and gives the map and the level menu back.
+	/// Hides the panel and gives the level menu back. The level panel stays open under it, so the
+	/// map stays unclickable until the level panel's Back.
 	/// </summary>
 	public void OnClose() {
 		currentLevel = null;
 		levelSelectManager.unlockContainer.SetActive(false);
 		levelSelectManager.levelMenu.enabled = true;
-		levelSelectManager.mapManager.canBeClicked = true;
 	}
 }

@@ -218,7 +218,7 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
-	public void ClosingUnlockPanelGivesTheMapAndLevelMenuBack()
+	public void ClosingUnlockPanelGivesTheLevelMenuBackButNotTheMap()
 	{
 		Profile.globalData.nbCoins = 1000;
 		LoadMap();
@@ -228,8 +228,14 @@ public class MapTests : GameTest
 		Assert.Equal("600", unlock.priceLabel.text);
 		Assert.False(map.canBeClicked);
 		unlock.OnClose();
-		Assert.True(!unlock.gameObject.activeSelf && lsm.levelMenu.enabled && map.canBeClicked && Open);
+		Assert.True(!unlock.gameObject.activeSelf && lsm.levelMenu.enabled && !map.canBeClicked && Open);
 		Assert.Equal(1000, Profile.globalData.nbCoins);
 		Assert.Equal(MapNodeStatusType.LOCKED, Profile.GetLevelStatus(0, 4));
+		Profile.globalData.nbBadges = 5;
+		Click(1);
+		Assert.True(map.worldLockers[1].enabled && lsm.GetCurrentWorldData().id == 0);
+		Back();
+		Click(1);
+		Assert.False(map.worldLockers[1].enabled);
 	}
 }
