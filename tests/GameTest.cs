@@ -31,13 +31,13 @@ public abstract class GameTest : IDisposable
 		Boot.Start(save);
 	}
 
-	protected static T Make<T>(string name = null) where T : Component
+	internal static T Make<T>(string name = null) where T : Component
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
 	}
 
 	/// <summary>A tween the host wires: it plays only when the game calls Play.</summary>
-	protected static T Tween<T>(string name = null) where T : UITweener
+	internal static T Tween<T>(string name = null) where T : UITweener
 	{
 		T t = Make<T>(name);
 		t.enabled = false;

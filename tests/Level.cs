@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using static GameTest;
 
 /// <summary>
 /// Builds a level scene as the editor would hold it: ground, the player with both runners, two
@@ -44,15 +45,6 @@ public class Level
 		g.transform.parent = parent.transform;
 		g.transform.localPosition = local;
 		return g;
-	}
-
-	static T Make<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
-
-	static T Tween<T>(string name) where T : UITweener
-	{
-		T t = Make<T>(name);
-		t.enabled = false;
-		return t;
 	}
 
 	public static BoxCollider2D Box(string name, Vector3 pos, Vector2 size, int layer = 8, string tag = "Untagged")

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using O = ObjectTests;
 
 /// <summary>Issue 5: the level's pre-level, HUD, damage, checkpoints, end, tutorials and achievements.</summary>
 public class LevelTests : GameTest
@@ -43,12 +44,6 @@ public class LevelTests : GameTest
 		g.SetActive(true);
 		Engine.Frame();
 		return p;
-	}
-
-	static T Thing<T>(Vector3 pos) where T : Component
-	{
-		BoxCollider2D b = Level.Box(typeof(T).Name, pos, Vector2.one, 9);
-		return b.gameObject.AddComponent<T>();
 	}
 
 	static void Reach(Checkpoint cp, Level l) { Enter(cp, l.player); Engine.Frame(); }
@@ -191,7 +186,7 @@ public class LevelTests : GameTest
 	public void HitsTakeHeartsThenDeathRespawnsAtTheCheckpointReached()
 	{
 		Level l = Level.Load(0, 0, x => { });
-		SecretTrigger secret = Secret(l, "0-0-1");
+		SecretTrigger secret = O.Secret("0-0-1");
 		l.cp2.objectsToReset = new[] { secret.gameObject };
 		l.Go();
 		l.Hit();
@@ -232,24 +227,11 @@ public class LevelTests : GameTest
 		Assert.Equal("00:01", l.hud.chrono.text);
 	}
 
-	static SecretTrigger Secret(Level l, string id)
-	{
-		GameObject g = Boot.Inactive("Secret" + id);
-		g.AddComponent<BoxCollider2D>();
-		SecretTrigger t = g.AddComponent<SecretTrigger>();
-		t.secretId = id;
-		t.loumiAnimator = g.AddComponent<Animator>();
-		t.secretRendererToDisable = g.AddComponent<SpriteRenderer>();
-		t.audioSource = g.AddComponent<AudioSource>();
-		g.SetActive(true);
-		return t;
-	}
-
 	/// <summary>Builds the complete screen, enters the level end and waits for the screen.</summary>
 	static LevelCompleteManager Finish(Level l, params TutorialData[] tutos)
 	{
 		LevelCompleteManager m = Screen(l, tutos);
-		Enter(Thing<EndOfLevel>(new Vector3(30, 0, 0)), l.player);
+		Enter(O.Put<EndOfLevel>(30), l.player);
 		Engine.Run(6f);
 		return m;
 	}
@@ -263,11 +245,10 @@ public class LevelTests : GameTest
 		l.coins.PicksUp(null);
 		l.coins.PicksUp(null);
 		Assert.Equal("x2", l.hud.coinCounter[1].text);
-		Secret(l, "0-0-1");
-		Enter(GameObject.Find("Secret0-0-1").GetComponent<SecretTrigger>(), l.player);
+		Enter(O.Secret("0-0-1"), l.player);
 		Engine.Run(2f);
 		LevelCompleteManager m = Screen(l, T(6), T(7));
-		Enter(Thing<EndOfLevel>(new Vector3(30, 0, 0)), l.player);
+		Enter(O.Put<EndOfLevel>(30), l.player);
 		Assert.Equal(0f, l.player.rigidbody2D.velocity.x);
 		Engine.Run(1.5f);
 		Assert.False(m.gameObject.activeSelf);
@@ -331,7 +312,7 @@ public class LevelTests : GameTest
 	{
 		Level l = Level.Load(0, 3);
 		l.Go();
-		EndOfLevel end = Thing<EndOfLevel>(new Vector3(30, 0, 0));
+		EndOfLevel end = O.Put<EndOfLevel>(30);
 		end.isBoss = true;
 		GameObject princess = new GameObject("Princess");
 		end.princessAnimator = Make<Animator>();

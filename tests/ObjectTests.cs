@@ -8,7 +8,7 @@ public class ObjectTests : GameTest
 	Level l;
 
 	/// <summary>An object of the level with a trigger box at x.</summary>
-	static T Put<T>(float x = 0) where T : Component
+	internal static T Put<T>(float x = 0) where T : Component
 	{
 		GameObject g = Level.Box(typeof(T).Name, new Vector3(x, 0, 0), Vector2.one, 9).gameObject;
 		g.GetComponent<BoxCollider2D>().isTrigger = true;
@@ -228,7 +228,7 @@ public class ObjectTests : GameTest
 		Assert.Equal(1, p.animator.GetTriggerCount("Open"));
 	}
 
-	SecretTrigger Secret(string id)
+	internal static SecretTrigger Secret(string id)
 	{
 		SecretTrigger s = Put<SecretTrigger>();
 		s.secretId = id;
