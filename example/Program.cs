@@ -13,8 +13,7 @@ public static class Boot
 		Engine.Clear();
 		Application.persistentDataPath = saveFolder;
 
-		// Component order matters: PlayerDataManager and TutoManager keep themselves only while no
-		// DataManager exists, and DataManager loads through the others.
+		// Component order matters: DataManager loads through the others, so it wakes last.
 		GameObject data = Inactive("[DATA]");
 		data.AddComponent<PlayerDataManager>();
 		data.AddComponent<TutoManager>();

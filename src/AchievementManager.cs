@@ -15,8 +15,7 @@ public class AchievementManager : MonoBehaviour
 
 	void Awake()
 	{
-		// Like PlayerDataManager, this keeps itself only while no DataManager exists yet.
-		if (DataManager.GetInstance() != null)
+		if (instance != null && instance != this)
 			Destroy(gameObject);
 		else
 		{

@@ -6,8 +6,8 @@ using JALMEZO;
 /// <summary>
 /// Singleton on the persistent boot object. Loads the static data from Resources/Data, then has
 /// PlayerDataManager load options and progress. It must be added after PlayerDataManager,
-/// TutoManager, LocalizationManager and AchievementManager, whose Awake keep them only while no
-/// DataManager exists. It also remembers the level being played: SetCurrentLevel raises the level
+/// TutoManager, LocalizationManager and AchievementManager, whose Awake set up what that loading
+/// uses. It also remembers the level being played: SetCurrentLevel raises the level
 /// selection flag, so the map reopens that world's level panel when it is reached again; loading the
 /// main menu lowers it.
 /// </summary>

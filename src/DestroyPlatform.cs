@@ -114,10 +114,11 @@ public class DestroyPlatform : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Restores the platform; objectsToDisable are not reactivated here.
+	/// Restores the platform and cancels a pending break; objectsToDisable are not reactivated here.
 	/// </summary>
 	void OnPlayerRespawned()
 	{
+		StopAllCoroutines();
 		hasEntered = false;
 		spriteRenderer.enabled = true;
 		coll.enabled = true;

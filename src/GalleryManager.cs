@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class GalleryManager : MonoBehaviour 
@@ -110,8 +111,9 @@ public class GalleryManager : MonoBehaviour
 	{
 		Texture lockedTexture = (Texture)Resources.Load("Gallery/[TEX]-[GUI]-ImgPixel", typeof(Texture));
 		
-		galleryMenu.selectBtns = new GameObject[worlds.Length * worlds[0].levels.Length];
-		galleryMenu.btns = new GameObject[worlds.Length * worlds[0].levels.Length + 1];
+		int nbLevels = worlds.Sum(w => w.levels.Length);
+		galleryMenu.selectBtns = new GameObject[nbLevels];
+		galleryMenu.btns = new GameObject[nbLevels + 1];
 		galleryMenu.btns[0] = closeBtn;
 		
 		int p = 0;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -130,7 +131,8 @@ public class LevelCompleteManager : MonoBehaviour {
         currentEndLevelData = data;
         PlayerMapLevelStatus temp = playerDataManager.GetPlayerLevelStatus(dataManager.GetCurrentWorldId(),dataManager.GetCurrentLevelId());
         // levelStatus =  player, levelData = inspector
-        nbSecretsBeforeUpdate = temp.secretsKnown != null ? temp.secretsKnown.Length : 0;
+        // A known secret found again in this run is counted with the run's secrets only.
+        nbSecretsBeforeUpdate = temp.secretsKnown != null ? temp.secretsKnown.Except(data.knownSecrets).Count() : 0;
         LevelData levelData = dataManager.GetLevelData(dataManager.GetCurrentWorldId(),dataManager.GetCurrentLevelId());
         
         chokoBadge.fillSprite.fillAmount = 0;
@@ -197,7 +199,7 @@ public class LevelCompleteManager : MonoBehaviour {
                 hardcoreBadge.label.text = localizationManager.GetText("[BADGE_HARDCORE]");
             }
         }else {
-            hardcoreBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Marcus";
+            hardcoreBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Vipkrad";
             hardcoreBadge.AlreadyAchieved();
         }
 

@@ -86,7 +86,7 @@ public class LevelGUI : MonoBehaviour
 			
 				if(data.levelType != LevelType.BOSS || (data.levelType == LevelType.BOSS && playerDataManager.GetPlayerLevelStatus(data.worldId, 2).completedOnce))
 				{
-					status = MapNodeStatusType.AVAILABLE;
+					currentStatus = status = MapNodeStatusType.AVAILABLE;
 					playerDataManager.UnlockLevel(worldId, data.id);
 				}
 			}

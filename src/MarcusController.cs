@@ -189,7 +189,7 @@ public class MarcusController : MonoBehaviour {
 		if(!_isGrounded && blockedMid && _currentSpeed == 0 && _midRayCastCollider != null && _midRayCastCollider.gameObject.tag == "WallJump") {
 			CheckCollision(_midRayCastCollider);
 		}
-		else if(currentWall != null && !_isGrounded && blockedMid ) {
+		else if(currentWall != null && !_isGrounded) {
 			currentWall = null;
 			rigidbody2D.gravityScale = 1;
 			againstWallJump = false;
@@ -428,10 +428,11 @@ public class MarcusController : MonoBehaviour {
 			rigidbody2D.velocity = new Vector2(rigidbody2D.velocity.x, 0);
 			canDash = false;
 		}
-		// The cooldown counts from isHittingTimer, which is stamped 0.36 s after the hit starts.
-		// With a hitCooldown of 0.5, the next hit comes at the earliest 0.86 s after the previous
-		// one began.
+		// The cooldown counts from isHittingTimer, which is stamped when the hit starts and again
+		// 0.36 s after. With a hitCooldown of 0.5, the next hit comes at the earliest 0.86 s after
+		// the previous one began.
 		if(!hasDashed && Time.time - isHittingTimer >= runnerData.hitCooldown) {
+			isHittingTimer = Time.time;
 			anim.SetTrigger("Hit");
 			hits = true;
 		} else if(hasDashed) {

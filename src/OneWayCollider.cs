@@ -19,8 +19,8 @@ public class OneWayCollider : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D coll)
     {
-        // Only exact BoxCollider2D types count, not subclasses.
-        if (coll.GetType() == typeof(BoxCollider2D))
+        // Only exact BoxCollider2D types count, not subclasses, and a sword never does.
+        if (coll.GetType() == typeof(BoxCollider2D) && coll.gameObject.tag != "Sword")
         {
             oneWayCollider = true;
             ChangePhysics();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Linq;
 using JALMEZO;
 
 /// <summary>
@@ -35,10 +36,7 @@ public class PlayerDataManager : MonoBehaviour
 
     private void Awake()
     {
-        // The duplicate check asks DataManager rather than this class, so this object survives
-        // only while no DataManager instance exists yet. Script execution order therefore decides
-        // which copy is kept.
-        if (DataManager.GetInstance() != null)
+        if (instance != null && instance != this)
             Destroy(gameObject);
         else
         {
@@ -414,7 +412,7 @@ public class PlayerDataManager : MonoBehaviour
         if(!status.badges[1])
         {
             //gold --> if player have find all secrets
-            status.badges[1] = (status.secretsKnown.Length + data.knownSecrets.Length >= 3);
+            status.badges[1] = (status.secretsKnown.Union(data.knownSecrets).Count() >= 3);
 
             if (status.badges[1])
                 badgeGived++;
@@ -658,8 +656,8 @@ public class PlayerDataManager : MonoBehaviour
         }
 
         
-        // This runs after the saved quality is loaded and overwrites it with FAST.
-        SetQualitySettings();
+        // Applies the saved quality, or FAST when none was saved.
+        changeQuality(qualitySettings);
         LoadLanguages(availableLanguages);
     }
 

@@ -60,13 +60,16 @@ public class SecretTrigger : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A secret found but not yet saved is dropped from the player on respawn.
+	/// A secret found but not yet saved is dropped from the player on respawn and can be found
+	/// again.
 	/// </summary>
 	private void OnPlayerRespawned()
 	{
 		if(!playerDataManager.IsSecretKnown(secretId, worldId, levelId))
 		{
 			playerController.RemoveSecret(secretId);	
+			isActivated = true;
+			secretRendererToDisable.enabled = true;
 		}
 	}
 }

@@ -24,9 +24,7 @@ public class SoundPlayer : MonoBehaviour
     {
         if (stopCurrent)
             stopClip();
-        play(id);
-        // Always returns false, even when playback started.
-        return false;
+        return play(id);
     }
 
     public bool playClip(AudioClip clip)

@@ -12,8 +12,7 @@ public class TutoManager : MonoBehaviour {
 
     void Awake()
     {
-        // Like PlayerDataManager, this keeps itself only when no DataManager exists yet.
-        if (DataManager.GetInstance() != null)
+        if (instance != null && instance != this)
             Destroy(gameObject);
         else
         {

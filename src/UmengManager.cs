@@ -17,8 +17,12 @@ public class UmengManager : MonoBehaviour
         Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
     }
 
-    void OnApplicationPause()
+    void OnApplicationPause(bool pause)
     {
+        // The engine also sends a not-paused event at startup, after Awake has resumed the
+        // session, so only an event that changes the state is reported.
+        if(pause != isPause)
+            return;
         if(isPause)
         {
             Umeng.Analytics.onPause();
@@ -27,8 +31,6 @@ public class UmengManager : MonoBehaviour
         {
             Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
         }
-        // Each pause event flips the state, which assumes pause and resume events strictly
-        // alternate.
         isPause = !isPause;
     }
 

@@ -55,8 +55,9 @@ public class LaunchTests : GameTest
 	{
 		Data.SetCurrentLevel(0, 1);
 		Assert.Equal(2, Profile.SetCurrentLevelComplete(End(100, 999, "0-1-0", "0-1-2")));
-		// A replay within the level's time (70) adds the time badge only.
-		Assert.Equal(1, Profile.SetCurrentLevelComplete(End(3, 70)));
+		// A replay within the level's time (70) that finds a known secret again adds the time badge
+		// only.
+		Assert.Equal(1, Profile.SetCurrentLevelComplete(End(3, 70, "0-1-2")));
 		Profile.UnlockLevel(0, 3);
 		Profile.UnlockWorld(Data.staticWorlds[2]);
 		Restart();

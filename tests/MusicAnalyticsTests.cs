@@ -108,6 +108,7 @@ public class MusicAnalyticsTests : GameTest
 	public void SessionResumesAtStartPausesAndResumesInTurnAndEndsOnQuit()
 	{
 		GameObject umeng = GameObject.Find("[UMENG]");
+		umeng.SendMessage("OnApplicationPause", false);
 		Load("MainMenu");
 		umeng.SendMessage("OnApplicationPause", true);
 		umeng.SendMessage("OnApplicationPause", false);

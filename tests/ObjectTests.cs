@@ -168,6 +168,11 @@ public class ObjectTests : GameTest
 		Assert.Equal(0f, R.V(l).x);
 		Assert.True(high.coll.enabled && high.spriteRenderer.enabled);
 		Assert.False(under.coll.enabled);
+		under.SendMessage("OnPlayerRespawned");
+		Enter(under, l.Body);
+		under.SendMessage("OnPlayerRespawned");
+		Engine.Run(1);
+		Assert.True(under.coll.enabled && under.spriteRenderer.enabled);
 	}
 
 	[Fact]
@@ -201,10 +206,13 @@ public class ObjectTests : GameTest
 		l = R.Run();
 		OneWayCollider o = Put<OneWayCollider>();
 		o.edgeCollider = Level.Box("Edge", Vector3.up, Vector2.one);
+		BoxCollider2D sword = Level.Box("Sword", Vector3.zero, Vector2.one, 0, "Sword");
+		Enter(o, sword);
+		Assert.False(o.edgeCollider.isTrigger);
 		Enter(o, l.Body);
 		Assert.True(o.edgeCollider.isTrigger);
 		Assert.Equal(9, o.edgeCollider.gameObject.layer);
-		Exit(o, Level.Box("Sword", Vector3.zero, Vector2.one, 0, "Sword"));
+		Exit(o, sword);
 		Assert.True(o.edgeCollider.isTrigger);
 		Exit(o, l.Body);
 		Assert.False(o.edgeCollider.isTrigger);
@@ -387,7 +395,7 @@ public class ObjectTests : GameTest
 		Enter(bu, l.Body);
 		Engine.Run(2);
 		Assert.Equal(0, Rockets);
-		Assert.True(c.mCollider.enabled && b.mCollider.enabled && b.mRenderer.enabled && p.coll.enabled && p.spriteRenderer.enabled);
+		Assert.True(c.mCollider.enabled && b.mCollider.enabled && b.mRenderer.enabled && p.coll.enabled && p.spriteRenderer.enabled && s.secretRendererToDisable.enabled);
 		Assert.Equal(Color.white, tint.sprites[0].color);
 		Assert.Equal(Vector3.zero, c.transform.position);
 		Assert.True(l.marcus.enabled);
@@ -402,5 +410,7 @@ public class ObjectTests : GameTest
 		Assert.Equal(2, bu.audio.PlayCount);
 		Assert.Equal(2, l.marcus.anim.GetTriggerCount("DemiTour"));
 		Assert.Empty(SecretsAtEnd());
+		Enter(s, l.Body);
+		Assert.Equal(2, s.loumiAnimator.GetTriggerCount("Discover"));
 	}
 }

@@ -80,6 +80,12 @@ public class RunnerTests : GameTest
 		l.player.rigidbody2D.velocity = -Vector2.up;
 		Msg(l, "OnCollisionEnter2D", new Collision2D(w));
 		Assert.True(l.marcus.AgainstWallJump);
+		l = Run();
+		GrabWall(l);
+		Air(l, 0.5f);
+		F(2);
+		Assert.False(l.marcus.AgainstWallJump);
+		Assert.Equal(1f, l.player.rigidbody2D.gravityScale);
 	}
 
 	[Fact]
@@ -121,6 +127,9 @@ public class RunnerTests : GameTest
 		F();
 		Assert.Equal(1, l.marcus.anim.GetTriggerCount("Hit"));
 		Assert.False(l.player.Hits);
+		l.hud.HitButtonPressed();
+		F();
+		Assert.Equal(1, l.marcus.anim.GetTriggerCount("Hit"));
 		Engine.Run(0.5f);
 		l.hud.HitButtonPressed();
 		F();
