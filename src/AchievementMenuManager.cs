@@ -135,7 +135,7 @@ public class AchievementMenuManager : MonoBehaviour {
 		mainMenu.enabled = true;
 	}
 	
-	void DestroyDirtStuff()
+	void DestroyAchievementObjects()
 	{
 		foreach (GameObject tmpGO in achievementsGO)
 		{
@@ -145,7 +145,7 @@ public class AchievementMenuManager : MonoBehaviour {
 	
 	void OnDestroy()
 	{
-		DestroyDirtStuff();
+		DestroyAchievementObjects();
 	}
 
 }

@@ -97,8 +97,8 @@ public class BonusShopElement : MonoBehaviour
 		
 		bonusNamelabel.text = localizationManager.GetText(data.name);
 		string sl = localizationManager.GetText(data.description);
-		int tmp = (data.id == 3) ? 2 : 1;
-		bonusDescriptionLabel.text = sl.Replace("[X]", ""+data.levelData[level]/tmp);
+		int valueDivider = (data.id == 3) ? 2 : 1;
+		bonusDescriptionLabel.text = sl.Replace("[X]", ""+data.levelData[level]/valueDivider);
 		
 		if(level < data.levelPrices.Length)
 		{

@@ -163,11 +163,11 @@ public class GalleryManager : MonoBehaviour
 		if(canClickOnThumbs && element.isUnlocked)
 		{
 		
-			string input = element.screenName;
+			string screenName = element.screenName;
 			
-			string savePath = PlayerDataManager.GlobalSavePath + "/" + input + ".png";
+			string savePath = PlayerDataManager.GlobalSavePath + "/" + screenName + ".png";
 			
-			ES2.SaveImage(Resources.Load("Gallery/Screens/" + input, typeof(Texture2D)) as Texture2D, savePath);
+			ES2.SaveImage(Resources.Load("Gallery/Screens/" + screenName, typeof(Texture2D)) as Texture2D, savePath);
 			StartCoroutine(ScreenshotManager.SaveExisting(savePath, false));
 			
 			confirmDialogLabel.text = localizationManager.GetText("[GALLERY_DIALOG_SAVE_CONFIRM]");

@@ -124,15 +124,15 @@ public class LevelCompleteManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Badge flags are read before SetCurrentLevelComplete saves the run; the same temp object is
-    /// checked again afterwards to pick coloured or grey icons.
+    /// Badge flags are read before SetCurrentLevelComplete saves the run; the same levelStatus
+    /// object is checked again afterwards to pick coloured or grey icons.
     /// </summary>
     private void LoadEndOfLeveData(EndLevelData data) {
         currentEndLevelData = data;
-        PlayerMapLevelStatus temp = playerDataManager.GetPlayerLevelStatus(dataManager.GetCurrentWorldId(),dataManager.GetCurrentLevelId());
+        PlayerMapLevelStatus levelStatus = playerDataManager.GetPlayerLevelStatus(dataManager.GetCurrentWorldId(),dataManager.GetCurrentLevelId());
         // levelStatus =  player, levelData = inspector
         // A known secret found again in this run is counted with the run's secrets only.
-        nbSecretsBeforeUpdate = temp.secretsKnown != null ? temp.secretsKnown.Except(data.knownSecrets).Count() : 0;
+        nbSecretsBeforeUpdate = levelStatus.secretsKnown != null ? levelStatus.secretsKnown.Except(data.knownSecrets).Count() : 0;
         LevelData levelData = dataManager.GetLevelData(dataManager.GetCurrentWorldId(),dataManager.GetCurrentLevelId());
         
         chokoBadge.fillSprite.fillAmount = 0;
@@ -142,7 +142,7 @@ public class LevelCompleteManager : MonoBehaviour {
         secretsBadge.fillSprite.fillAmount = 0;
 
         // Choko
-        if(!temp.badges[0]) {
+        if(!levelStatus.badges[0]) {
             // 100 coins fill the bar, e.g. 40 coins give 0.4.
             chokoAmountToFill = data.nbCoins/100f;
             choko = true;
@@ -151,7 +151,7 @@ public class LevelCompleteManager : MonoBehaviour {
         }
         
         // Secrets
-        if(!temp.badges[1]) {
+        if(!levelStatus.badges[1]) {
             // Three secrets fill the bar, e.g. one known plus one found gives 2/3.
             secretsAmountToFill = (nbSecretsBeforeUpdate + data.knownSecrets.Length)/3f;
             secrets = true;
@@ -160,7 +160,7 @@ public class LevelCompleteManager : MonoBehaviour {
         }
 
         // Hurt
-        if(!temp.badges[2])
+        if(!levelStatus.badges[2])
         {
             hurtAmountToFill = 1;
             hurt = true;
@@ -170,12 +170,12 @@ public class LevelCompleteManager : MonoBehaviour {
         }
 
         // Ephi
-        if(!temp.badges[3]) {
+        if(!levelStatus.badges[3]) {
             ephiBadge.label.text = localizationManager.GetText("[BADGE_EPHI_DESC]");
             // Both times are cut to whole seconds, so 60.9 s still meets a 60 s target.
             bool timeAchieved = (int)data.achievedTime <= (int)levelData.timeToAchieve;
             // The time badge can only be earned on a run after the first completion.
-            if(temp.completedOnce && timeAchieved) {
+            if(levelStatus.completedOnce && timeAchieved) {
                 ephiAmountToFill = timeAchieved?1:0;
                 didEphi = true;
             }
@@ -185,7 +185,7 @@ public class LevelCompleteManager : MonoBehaviour {
         }
         
         // Hardcore
-        if(!temp.badges[4]) {
+        if(!levelStatus.badges[4]) {
             if(playerDataManager.IsHardcoreModeOn()) {
                 hardcoreBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Vipkrad";
                 hardcore = true;
@@ -211,7 +211,7 @@ public class LevelCompleteManager : MonoBehaviour {
 
         // Update Badges
         if(choko) {
-            if(temp.badges[0]) {
+            if(levelStatus.badges[0]) {
                 chokoBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Gratrok";
                 chokoBadge.iconTweenScale.enabled = true;
                 chokoBadge.iconTweenScale.Play(true);
@@ -220,7 +220,7 @@ public class LevelCompleteManager : MonoBehaviour {
             }
         }
         if(secrets) {
-            if(temp.badges[1]) { 
+            if(levelStatus.badges[1]) { 
                 secretsBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Loumi";
                 secretsBadge.iconTweenScale.Play(true);
                 wonArtworkSound.Play();
@@ -230,7 +230,7 @@ public class LevelCompleteManager : MonoBehaviour {
             }
         }
         if(hurt) {
-            if(temp.badges[2]) {
+            if(levelStatus.badges[2]) {
                 hurtBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Marcus";
                 hurtBadge.iconTweenScale.Play(true);
             }else {
@@ -238,7 +238,7 @@ public class LevelCompleteManager : MonoBehaviour {
             }
         }
         if(ephi) {
-            if(temp.badges[3]) {
+            if(levelStatus.badges[3]) {
                 ephiBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Ephi";
                 ephiBadge.iconTweenScale.Play(true);
             }else {
@@ -246,7 +246,7 @@ public class LevelCompleteManager : MonoBehaviour {
             }
         }
         if(hardcore) {
-            if(temp.badges[4]) {
+            if(levelStatus.badges[4]) {
                 hardcoreBadge.icon.spriteName = "[TEX]-[GUI]-Badge-Vipkrad";
                 hardcoreBadge.iconTweenScale.Play(true);
             }else {

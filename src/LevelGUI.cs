@@ -110,20 +110,20 @@ public class LevelGUI : MonoBehaviour
 			locker.enabled = false;
 			
 			// check if level before has been completed
-			bool b = true;
+			bool previousLevelCompleted = true;
 			if(data.id > 0)
 			{
-				PlayerMapLevelStatus ss = playerDataManager.GetPlayerLevelStatus(worldId, data.id-1);
-				if(!ss.completedOnce)
+				PlayerMapLevelStatus previousLevelStatus = playerDataManager.GetPlayerLevelStatus(worldId, data.id-1);
+				if(!previousLevelStatus.completedOnce)
 				{
 					if(data.levelType == LevelType.LEVEL)
 					{
-						b = false;
+						previousLevelCompleted = false;
 					}
 				}
 			}
 			
-			if(b)
+			if(previousLevelCompleted)
 			{
 				bgSprite.material = Resources.Load ("Map/" + data.availableMatToApply, typeof(Material)) as Material;
 				bgSprite.mainTexture = bgSprite.material.mainTexture;

@@ -122,13 +122,13 @@ public class PlayerDataManager : MonoBehaviour
                 List<string> secretKnown = new List<string>();
                 // A level is assumed to hold at most three secrets, ids 0 to 2. Secrets saved
                 // under a higher index are never reloaded.
-                for(int tmp = 0; tmp < 3; tmp++)
+                for(int secretIndex = 0; secretIndex < 3; secretIndex++)
                 {
-                    if (ES2.Exists(savePathSaves + "?tag=secret" + worldId + "-" + levelId + "-" + tmp))
+                    if (ES2.Exists(savePathSaves + "?tag=secret" + worldId + "-" + levelId + "-" + secretIndex))
                     {
                         // The id format "world-level-index", for example "0-3-1", must match the
                         // ids SaveNewSecrets writes, or the secret is lost on reload.
-                        secretKnown.Add(worldId + "-" + levelId + "-" + tmp);
+                        secretKnown.Add(worldId + "-" + levelId + "-" + secretIndex);
                     }
                 }
                 playerWorldStatus[i].levelStatus[j].secretsKnown = secretKnown.ToArray();
@@ -268,13 +268,13 @@ public class PlayerDataManager : MonoBehaviour
         // with 3 level entries, paying levelPrices[1] moves it to level 2.
         if (globalData.playerPowerUpData.Length > id)
         {
-            int planned = globalData.playerPowerUpData[id];
-            if (planned + 1 < staticData.levelData.Length) //if max not reach
+            int currentLevel = globalData.playerPowerUpData[id];
+            if (currentLevel + 1 < staticData.levelData.Length) //if max not reach
             {
-                if (staticData.levelPrices[planned] <= globalData.nbCoins) //if player have enought coins
+                if (staticData.levelPrices[currentLevel] <= globalData.nbCoins) //if player have enought coins
                 {
                     globalData.playerPowerUpData[id]++;
-                    globalData.nbCoins -= (int)staticData.levelPrices[planned];
+                    globalData.nbCoins -= (int)staticData.levelPrices[currentLevel];
                     SaveGlobalData();
                 }
             }

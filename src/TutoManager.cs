@@ -41,66 +41,66 @@ public class TutoManager : MonoBehaviour {
     /// </summary>
     public bool DoUnlockNewTuto(TutorialData data, string arg)
     {
-        bool merde = false;
+        bool unlocked = false;
         switch (data.conditionType)
         {
             case UnlockConditionType.MAP_LOADING:
                 if(string.IsNullOrEmpty(data.unlockArg))
                 {
-                    merde = true;
+                    unlocked = true;
                 }
                 else if(data.unlockArg.Equals("CHECK_END_OF_GAME"))
                 {
                     // "CHECK_END_OF_GAME" unlocks once achievement 37 has exactly 4 as its amount.
-                    merde = playerDataManager.GetPlayerAchievementAmount(37) == 4;
+                    unlocked = playerDataManager.GetPlayerAchievementAmount(37) == 4;
                 }
 
                 break;
             case UnlockConditionType.SELECT_WORLD:
-                merde = arg.Equals(data.unlockArg);
+                unlocked = arg.Equals(data.unlockArg);
                 break;
             case UnlockConditionType.COMPLETE_SCREEN:
                 if(string.IsNullOrEmpty(data.unlockArg))
                 {
-                    merde = false;
+                    unlocked = false;
                 }
                 else if (data.unlockArg.Contains("-"))
                 {
-                    int currenLevelId = dataManager.GetCurrentLevelId();
+                    int currentLevelId = dataManager.GetCurrentLevelId();
                     int currentWorld = dataManager.GetCurrentWorldId();
                     // Level-specific arguments use "world-level", for example "2-5", the same
                     // format as save tags.
-                    if(currentWorld + "-" + currenLevelId == data.unlockArg)
-                        merde = true;
+                    if(currentWorld + "-" + currentLevelId == data.unlockArg)
+                        unlocked = true;
                 }
                 else
                 {
-                    PlayerMapLevelStatus cliStatus = playerDataManager.GetPlayerLevelStatus();
-                    if(cliStatus.badges[0] && cliStatus.badges[1] && cliStatus.badges[2] && cliStatus.badges[3])
-                        merde = true;
+                    PlayerMapLevelStatus levelStatus = playerDataManager.GetPlayerLevelStatus();
+                    if(levelStatus.badges[0] && levelStatus.badges[1] && levelStatus.badges[2] && levelStatus.badges[3])
+                        unlocked = true;
                 }
                 break;
             case UnlockConditionType.PRE_LEVEL:
                 if (string.IsNullOrEmpty(data.unlockArg))
                 {
-                    merde = false;
+                    unlocked = false;
                 }
                 else if (data.unlockArg.Equals("EPHI"))
                 {
-                    int currenLevelId = dataManager.GetCurrentLevelId();
+                    int currentLevelId = dataManager.GetCurrentLevelId();
                     int currentWorld = dataManager.GetCurrentWorldId();
-                    merde = playerDataManager.GetPlayerLevelStatus(currentWorld, currenLevelId).completedOnce;
+                    unlocked = playerDataManager.GetPlayerLevelStatus(currentWorld, currentLevelId).completedOnce;
                 }
                 else
                 {
-                    int currenLevelId = dataManager.GetCurrentLevelId();
+                    int currentLevelId = dataManager.GetCurrentLevelId();
                     int currentWorld = dataManager.GetCurrentWorldId();
-                    if (currentWorld + "-" + currenLevelId == data.unlockArg)
-                        merde = true;
+                    if (currentWorld + "-" + currentLevelId == data.unlockArg)
+                        unlocked = true;
                 }
                 break;
             case UnlockConditionType.TRIGGER:
-                merde = true;
+                unlocked = true;
                 // TRIGGER tutorials always unlock, and ids 4 and 5 also enable hit and dash on the
                 // live player at once.
                 if (data.id == 4)
@@ -121,11 +121,11 @@ public class TutoManager : MonoBehaviour {
                 break;
 
         }
-        if (merde)
+        if (unlocked)
         {
             playerDataManager.SetNewTutoKnown(data.id);
         }
-        return merde;
+        return unlocked;
     }
 
     public bool UnlockNewTuto(int id, string arg)
