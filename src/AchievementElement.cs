@@ -79,8 +79,7 @@ public class AchievementElement : MonoBehaviour
             
             // The [X] placeholder shows the next threshold, and it is only replaced once because
             // the text is reset in Init.
-            string desc = achDescription.text.Replace("[X]", "" + nextAmount);
-            achDescription.text =  desc ;
+            achDescription.text = achDescription.text.Replace("[X]", "" + nextAmount);
         }
         else
         {

@@ -87,8 +87,7 @@ public class AchievementMenuManager : MonoBehaviour {
 			newAchievement.transform.parent = mGrid.transform;
 			newAchievement.GetComponent<UIDragScrollView>().scrollView = mView;
 			newAchievement.transform.localScale = new Vector3(1,1,1);
-			int tempStatus = playerDataManager.GetPlayerAchievementAmount(achievementsData[i].id);
-			newAchievement.SendMessage("PlayerInit", tempStatus);
+			newAchievement.SendMessage("PlayerInit", playerDataManager.GetPlayerAchievementAmount(achievementsData[i].id));
 			achievementsGO.Add(newAchievement);
 		}
 		

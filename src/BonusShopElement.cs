@@ -51,7 +51,7 @@ public class BonusShopElement : MonoBehaviour
 		playerDataManager.UpgradePowerUp(data.id);
 		if(playerDataManager.GetPlayerPowerUpLevel(data.id) > level)
 		{
-			AchievementManager.GetInstance().SafeAddNewAchievementSensorData((AchievementType)((int)AchievementType.UPGRADE_TIME + data.id));
+			AchievementManager.GetInstance().SafeAddNewAchievementSensorData(AchievementType.UPGRADE_TIME + data.id);
 		}
 		RefreshUI();
 	}
@@ -96,9 +96,8 @@ public class BonusShopElement : MonoBehaviour
 		}
 		
 		bonusNamelabel.text = localizationManager.GetText(data.name);
-		string sl = localizationManager.GetText(data.description);
 		int valueDivider = (data.id == 3) ? 2 : 1;
-		bonusDescriptionLabel.text = sl.Replace("[X]", ""+data.levelData[level]/valueDivider);
+		bonusDescriptionLabel.text = localizationManager.GetText(data.description).Replace("[X]", ""+data.levelData[level]/valueDivider);
 		
 		if(level < data.levelPrices.Length)
 		{

@@ -12,10 +12,7 @@ public class FreezedArea : MonoBehaviour
     {
         if (coll.gameObject.tag == "Player")
         {
-            if (coll.gameObject.tag == "Player")
-            {
-                player = coll.gameObject;
-            }
+            player = coll.gameObject;
 
             if (!hasEntered)
             {

@@ -508,10 +508,9 @@ public class HudManager : MonoBehaviour {
      * Return final time in seconds, to be used for badge and whatnot.
      */
     public float OnLevelComplete() {
-        float val = finalTime;
         Umeng.GA.FinishLevel(Application.loadedLevelName.Substring(0,9));
         
-        return val;
+        return finalTime;
     }
 
     public void OnRetryPressed() {

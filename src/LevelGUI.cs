@@ -78,9 +78,7 @@ public class LevelGUI : MonoBehaviour
 		//check for bonus unlock
 		if(data.levelType != LevelType.LEVEL)
 		{
-			int chocoTemp = playerDataManager.globalData.nbBadges;
-			
-			if(data.badgeAmount != -1 && data.badgeAmount <= chocoTemp)
+			if(data.badgeAmount != -1 && data.badgeAmount <= playerDataManager.globalData.nbBadges)
 			{
 				
 			

@@ -132,7 +132,7 @@ public class MarcusController : MonoBehaviour {
 	}
 	void OnHitButtonPressed() {
 		// A press only registers once hitting is unlocked.
-		inputHit = true && isHitUnlocked;
+		inputHit = isHitUnlocked;
 	}
 	void OnHitButtonReleased() {
 		inputHit = false;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class MusicController : MonoBehaviour
 {
@@ -139,7 +138,6 @@ public class MusicController : MonoBehaviour
         }
     }
 
-    private static Dictionary<string, int> ed;
     float fadeTimer = -1f, fadeDuration = 1f;
     float oldVolume;
     float newVolume = 1;

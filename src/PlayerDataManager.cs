@@ -274,7 +274,7 @@ public class PlayerDataManager : MonoBehaviour
                 if (staticData.levelPrices[currentLevel] <= globalData.nbCoins) //if player have enought coins
                 {
                     globalData.playerPowerUpData[id]++;
-                    globalData.nbCoins -= (int)staticData.levelPrices[currentLevel];
+                    globalData.nbCoins -= staticData.levelPrices[currentLevel];
                     SaveGlobalData();
                 }
             }
@@ -519,8 +519,7 @@ public class PlayerDataManager : MonoBehaviour
         if (worldStatus.status == MapNodeStatusType.LOCKED)
         {
             // Worlds unlock with the earned badge total, not with coins.
-            int playerCoins = globalData.nbBadges;
-            if (playerCoins >= data.badgeAmount)
+            if (globalData.nbBadges >= data.badgeAmount)
             {
                 worldStatus.status = MapNodeStatusType.AVAILABLE;
 

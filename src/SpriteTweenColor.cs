@@ -58,7 +58,7 @@ public class SpriteTweenColor : MonoBehaviour {
 				{
 					// Lerps from the current colour, so the motion eases out; for example at half
 					// the duration each frame moves halfway to the target.
-					r.color = Color.Lerp(r.color, to, (float)((Time.time - timer) / data.tweenDuration));	
+					r.color = Color.Lerp(r.color, to, (Time.time - timer) / data.tweenDuration);	
 				}
 			}
 		}

@@ -105,14 +105,12 @@ public class TutoManager : MonoBehaviour {
                 // live player at once.
                 if (data.id == 4)
                 {
-                    PlayerController cliCtrl = PlayerController.GetInstance();
-                    cliCtrl.marcus.isHitUnlocked = true;
+                    PlayerController.GetInstance().marcus.isHitUnlocked = true;
 
                 }
                 else if (data.id == 5)
                 {
-                    PlayerController cliCtrl = PlayerController.GetInstance();
-                    cliCtrl.marcus.isDashUnlocked = true;
+                    PlayerController.GetInstance().marcus.isDashUnlocked = true;
                 }
 
                 break;
