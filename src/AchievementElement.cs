@@ -28,7 +28,8 @@ public class AchievementElement : MonoBehaviour
         achDescription.text = localizationManager.GetText(data.description);
         achIcon.spriteName = data.iconName;
 
-        if(mData.id == 30 || mData.id == 31 || mData.id == 32 || mData.id == 33)
+        if(mData.id == (int)AchievementType.UPGRADE_TIME || mData.id == (int)AchievementType.UPGRADE_LIFE ||
+            mData.id == (int)AchievementType.UPGRADE_SECRETS || mData.id == (int)AchievementType.UPGRADE_MAGNET)
         {
             for(int i = 0; i < levelLabels.Length; i++)
             {
@@ -38,7 +39,7 @@ public class AchievementElement : MonoBehaviour
             nullLevel.color = levelAchievedColor;
             levels[3].enabled = false;
             levelLabels[3].enabled = false;
-            if (mData.id == 32)
+            if (mData.id == (int)AchievementType.UPGRADE_SECRETS)
             {
                 levels[2].enabled = false;
                 levelLabels[2].enabled = false;

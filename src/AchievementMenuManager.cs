@@ -77,7 +77,9 @@ public class AchievementMenuManager : MonoBehaviour {
 		AchievementData[] achievementsData = dataManager.achievementData;
 		for (int i = 0; i < achievementsData.Length; i++) 
 		{
-			if(achievementsData[i].id == 6 || achievementsData[i].id == 7 || achievementsData[i].id == 11)
+			if(achievementsData[i].id == (int)AchievementType.KILL_MOB_FLYING_STUFF ||
+			    achievementsData[i].id == (int)AchievementType.KILL_MOB_DESERT_SKELETON ||
+			    achievementsData[i].id == (int)AchievementType.KILL_MOB_WORKER_SOLDIER)
 			{
 				continue;
 			}

@@ -87,7 +87,8 @@ public class AchievementPopUp : MonoBehaviour {
                     }
                 }
 
-                if (newData.id == 30 || newData.id == 31 || newData.id == 32 || newData.id == 33)
+                if (newData.id == (int)AchievementType.UPGRADE_TIME || newData.id == (int)AchievementType.UPGRADE_LIFE ||
+                    newData.id == (int)AchievementType.UPGRADE_SECRETS || newData.id == (int)AchievementType.UPGRADE_MAGNET)
                 {
                     title.text = localizationManager.GetText(staticData.name) + " " + MathTools.GetRomanNumber(playerLevel + 2) ;
                 }
@@ -100,9 +101,10 @@ public class AchievementPopUp : MonoBehaviour {
                 string newDescription = "";
                 if (playerLevel < staticData.levels.Length)
                 {
-                    if (newData.id == 30 || newData.id == 31 || newData.id == 32 || newData.id == 33)
+                    if (newData.id == (int)AchievementType.UPGRADE_TIME || newData.id == (int)AchievementType.UPGRADE_LIFE ||
+                        newData.id == (int)AchievementType.UPGRADE_SECRETS || newData.id == (int)AchievementType.UPGRADE_MAGNET)
                     {
-                        // The +1 matches the tier offset shown for achievements 30 to 33.
+                        // The +1 matches the tier offset shown for the upgrade achievements.
                         newDescription = description.text.Replace("[X]", "" + (staticData.levels[playerLevel] + 1));
                     }
                     else

@@ -51,8 +51,8 @@ public class TutoManager : MonoBehaviour {
                 }
                 else if(data.unlockArg.Equals("CHECK_END_OF_GAME"))
                 {
-                    // "CHECK_END_OF_GAME" unlocks once achievement 37 has exactly 4 as its amount.
-                    unlocked = playerDataManager.GetPlayerAchievementAmount(37) == 4;
+                    // "CHECK_END_OF_GAME" unlocks once KILL_BOSS has exactly 4 as its amount.
+                    unlocked = playerDataManager.GetPlayerAchievementAmount((int)AchievementType.KILL_BOSS) == 4;
                 }
 
                 break;
