@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 2: the launch, and the profile rules of PlayerDataManager it rests on.</summary>
+/// <summary>The launch, and the profile rules of PlayerDataManager it rests on.</summary>
 public class LaunchTests : GameTest
 {
 	static EndLevelData End(int coins, float time, params string[] secrets)

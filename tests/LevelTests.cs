@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using O = ObjectTests;
 
-/// <summary>Issue 5: the level's pre-level, HUD, damage, checkpoints, end, tutorials and achievements.</summary>
+/// <summary>The level's pre-level, HUD, damage, checkpoints, end, tutorials and achievements.</summary>
 public class LevelTests : GameTest
 {
 	static TutorialData T(int id) { return Data.GetTutorialData(id); }

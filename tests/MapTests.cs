@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: the map's world nodes, tutorials, level panel, Go and unlock panel.</summary>
+/// <summary>The map's world nodes, tutorials, level panel, Go and unlock panel.</summary>
 public class MapTests : GameTest
 {
 	MapManager map;

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Main menu screens (issue 3), each built as its scene holds it and driven by its handlers.</summary>
+/// <summary>Main menu screens, each built as its scene holds it and driven by its handlers.</summary>
 public class MenuTests : GameTest
 {
 	// Builds a screen inactive, wires every empty UI field with a child object (tweens disabled,

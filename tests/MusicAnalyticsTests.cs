@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: music and sound effects, analytics, the Umeng sample and the intro videos.</summary>
+/// <summary>Music and sound effects, analytics, the Umeng sample and the intro videos.</summary>
 public class MusicAnalyticsTests : GameTest
 {
 	static AudioSource Music { get { return MusicController.GetInstance().GetComponent<AudioSource>(); } }

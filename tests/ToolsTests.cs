@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: device and level tools.</summary>
+/// <summary>Device and level tools.</summary>
 public class ToolsTests : GameTest
 {
 	[Fact]
