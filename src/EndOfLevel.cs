@@ -62,7 +62,7 @@ public class EndOfLevel : MonoBehaviour
         descr.setEase(LeanTweenType.easeInCirc);
 
         // The piece fades in from transparent over 0.5 seconds.
-        LeanTween.value(puzzlePiece.gameObject, new System.Action<float>(PuzzleAlphaUpdate), 0, 1f, 0.5f);
+        LeanTween.value(puzzlePiece.gameObject, PuzzleAlphaUpdate, 0, 1f, 0.5f);
 
         yield return new WaitForSeconds(2f);
 

@@ -35,8 +35,7 @@ public class HUDFPS : MonoBehaviour
         {
             // display two fractional digits (f2 format)
             float fps = accum / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            fpsText = format;
+            fpsText = System.String.Format("{0:F2} FPS", fps);
 
             // Below 10 FPS shows red, below 30 yellow, otherwise green.
             if (fps < 10)
